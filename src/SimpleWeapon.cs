@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Weapon adding nothing to AWeapon.
+/// </summary>
+public class SimpleWeapon : AWeapon {
+}
