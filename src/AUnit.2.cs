@@ -9,6 +9,7 @@ public enum AttackType
 	SHELL,
 	EXPLODE,
 	COMMON,
+	MIGHT,
 }
 
 public enum ArmorType

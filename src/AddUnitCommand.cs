@@ -55,7 +55,7 @@ class AddUnitCommand
 	}
 
 	public GameObject excute(string name, TeamEnum team, int x, int z, bool initAI){
-		Node node = Pathfinder.Instance.Map[x, z];
+		Node node = Pathfinder2D.Instance.Map[x, z];
 		return excute (name, team, node, initAI);
 	}
 }

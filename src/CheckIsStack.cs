@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GG.Infrastructure.Utils;
-using PathologicalGames;
 using UnityEngine;
 
 public class CheckIsStack : MonoBehaviour

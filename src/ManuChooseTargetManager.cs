@@ -22,7 +22,7 @@ public class ManuChooseTargetManager : MonoBehaviour
 			{
 				// Only friendly towers that cannot move are asked to respond; a popup shows if
 				// none accepts.
-				if (p.GetComponent<ImmovableObject>().isMoveObject == false && new RespondUserActionCommand ().excute (p, unit))
+				if (p.GetComponent<ImmovableObject>().isMoveObject == false && new RespondUserActionCommand ().excute (p, unit, null))
 				{
 					sucess = true;
 				}

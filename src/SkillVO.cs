@@ -1,4 +1,3 @@
-using enable;
 using UnityEngine;
 
 /// <summary>

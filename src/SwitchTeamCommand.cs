@@ -12,14 +12,14 @@ public class SwitchTeamCommand
     }
 
     /// <summary>
-    /// Swaps FRIEND and EMENY, and any other team becomes FRIEND. The unit leaves its old team list
+    /// Swaps FRIEND and ENEMEY, and any other team becomes FRIEND. The unit leaves its old team list
     /// before unit.team changes, because the removal looks up the list by the old team.
     /// </summary>
     public void excute(AUnit unit)
     {
         if (unit == null) return;
         TeamEnum destTeam = unit.team;
-        TeamEnum newTeam = (destTeam == TeamEnum.FRIEND ? TeamEnum.EMENY : TeamEnum.FRIEND);
+        TeamEnum newTeam = (destTeam == TeamEnum.FRIEND ? TeamEnum.ENEMEY : TeamEnum.FRIEND);
         UnitManager.instance.getUnitsByTeam(destTeam).Remove(unit.gameObject);
         UnitManager.instance.getUnitsByTeam(newTeam).Add(unit.gameObject);
         unit.team = newTeam;

@@ -1,4 +1,3 @@
-using enable;
 using System.Collections.Generic;
 using UnityEngine;
 
