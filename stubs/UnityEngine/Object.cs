@@ -1,0 +1,69 @@
+// Stand-in for the Unity engine: Object (Unity's fake null, Destroy, Instantiate, DontDestroyOnLoad).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
+
+	public class Object
+	{
+		static int _nextId;
+		readonly int _id = ++_nextId;
+		string _name = "";
+		internal bool _destroyed;
+
+		public virtual string name { get { return _name; } set { _name = value; } }
+		public HideFlags hideFlags { get; set; }
+		public int GetInstanceID() { return _id; }
+
+		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o._destroyed; }
+		public static bool operator ==(Object a, Object b)
+		{
+			bool la = Alive(a), lb = Alive(b);
+			if (!la || !lb) return la == lb && (!la || ReferenceEquals(a, b));
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return Alive(o); }
+		public override bool Equals(object o) { return o == null ? _destroyed : ReferenceEquals(this, o); }
+		public override int GetHashCode() { return _id; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { if (Alive(obj)) EngineHost.ScheduleDestroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineHost.DestroyNow(obj); }
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			if (go != null) go.transform.root.gameObject._dontDestroy = true;
+		}
+
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, Quaternion.identity, false); }
+		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, Quaternion.identity, false); }
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, Quaternion.identity, false); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, false, position, rotation, true); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, false, position, rotation, true); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
+		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject root in EngineHost._roots.ToArray())
+				foreach (Component c in root.GetComponentsInChildren(typeof(Component), false))
+				{
+					if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) found.Add(c);
+					if (type == typeof(GameObject) && c is Transform) found.Add(c.gameObject);
+				}
+			return found.ToArray();
+		}
+	}
+}

@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine: host API for the UI (Press = what a tap on a UI object does, Dump = the screen as text).
+using System.Text;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+	public static partial class EngineHost
+	{
+		// Taps the active object at path: pointer-down, click (Button.onClick, Toggle flip, other click
+		// handlers) and begin-drag handlers, in that order; it is the object under the pointer for the next frame.
+		public static bool Press(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null || !go.activeInHierarchy) return false;
+			Selectable sel = go.GetComponent<Selectable>();
+			if (sel != null && !sel.IsInteractable()) return false;
+			Canvas canvas = null;
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				if (g != null && g.enabled && (!g.interactable || !g.blocksRaycasts)) return false;
+				GraphicRaycaster r = t.GetComponent<GraphicRaycaster>();
+				if (r != null && !r.enabled) return false;
+				if (canvas == null) canvas = t.GetComponent<Canvas>();
+			}
+			EventSystem._pointerTarget = go;
+			EventSystem._pointerFrame = Time.frameCount + 1;
+			Camera cam = canvas != null ? canvas.worldCamera : null;
+			PointerEventData e = new PointerEventData(EventSystem.current);
+			e.position = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+			e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
+			MonoBehaviour[] all = go.GetComponents<MonoBehaviour>();
+			foreach (MonoBehaviour m in all) if (m is IPointerDownHandler && Live(m)) ((IPointerDownHandler)m).OnPointerDown(e);
+			foreach (MonoBehaviour m in all) if (m is IPointerClickHandler && Live(m)) ((IPointerClickHandler)m).OnPointerClick(e);
+			foreach (MonoBehaviour m in all) if (m is IBeginDragHandler && Live(m)) ((IBeginDragHandler)m).OnBeginDrag(e);
+			return true;
+		}
+
+		static bool Live(MonoBehaviour m) { return m != null && m.enabled && m.gameObject.activeInHierarchy; }
+
+		// One line per active object, two spaces per level: name, "text" of a Text, [on]/[off] of a Toggle,
+		// then [off] when a Button or Toggle is not interactable.
+		public static string Dump()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject root in _roots.ToArray()) Dump(root.transform, 0, sb);
+			return sb.ToString();
+		}
+
+		static void Dump(Transform t, int depth, StringBuilder sb)
+		{
+			if (!t.gameObject.activeInHierarchy) return;
+			sb.Append(' ', depth * 2).Append(t.name);
+			Text txt = t.GetComponent<Text>();
+			if (txt != null && txt.enabled) sb.Append(" \"").Append(txt.text.Replace("\n", "\\n")).Append('"');
+			Toggle tg = t.GetComponent<Toggle>();
+			if (tg != null) sb.Append(tg.isOn ? " [on]" : " [off]");
+			Selectable sel = t.GetComponent<Selectable>();
+			if (sel != null && !sel.IsInteractable()) sb.Append(" [off]");
+			sb.Append('\n');
+			for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);
+		}
+	}
+}
