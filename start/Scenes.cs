@@ -101,7 +101,7 @@ public static class Scenes
 		make("UnitsSender", go =>
 		{
 			List<GameObject> units = prefabsIn("units");
-			go.AddComponent<UnitsSender>().units = units.FindAll(p => p.name != "MCV").ToArray();
+			go.AddComponent<UnitsSender>().units = units.FindAll(p => p.GetComponent<MoveAbleObject>() != null || p.GetComponent<AirObject>() != null).ToArray();
 		});
 	}
 

@@ -13,32 +13,24 @@ namespace UnityEngine
 		public Transform transform { get { return (object)_go == null ? null : _go._transform; } }
 		public override string name { get { return (object)_go == null ? base.name : _go.name; } set { if ((object)_go != null) _go.name = value; else base.name = value; } }
 		public string tag { get { return _go.tag; } set { _go.tag = value; } }
-		public bool CompareTag(string t) { return _go.tag == t; }
 		internal virtual bool IsEnabled { get { return true; } }
 
 		public T GetComponent<T>() { return _go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _go.GetComponent(type); }
-		public Component GetComponent(string type) { return _go.GetComponent(type); }
 		public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
 		public Component[] GetComponents(Type type) { return _go.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return _go.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return _go.GetComponentInChildren(type, false); }
 		public T[] GetComponentsInChildren<T>() { return _go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _go.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return _go.GetComponentInParent(type); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return _go.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { _go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _go.SendMessage(methodName, options); }
 		public void BroadcastMessage(string methodName) { _go.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, object parameter) { _go.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { _go.BroadcastMessage(methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { _go.BroadcastMessage(methodName, options); }
 	}
 
 	public class Behaviour : Component
@@ -60,7 +52,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -75,6 +66,5 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine, null); }
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, null, methodName); }
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

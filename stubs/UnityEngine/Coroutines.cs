@@ -32,6 +32,5 @@ namespace UnityEngine
 		public bool isDone { get { return _done; } }
 		public float progress { get { return _progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 }

@@ -7,31 +7,24 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal const float Step = 1f / 60f;
-		internal static double _time, _real, _levelStart;
+		internal static double _time, _real;
 		internal static int _frameCount;
 		static float _timeScale = 1f;
 		public static float time { get { return (float)_time; } }
 		public static float deltaTime { get { return Step * _timeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get { return Step; } }
-		public static float unscaledTime { get { return (float)_real; } }
 		public static float realtimeSinceStartup { get { return (float)_real; } }
-		public static float timeSinceLevelLoad { get { return (float)(_time - _levelStart); } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get { return _frameCount; } }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = Math.Max(0f, value); } }
-		internal static void Reset() { _time = _real = _levelStart = 0; _frameCount = 0; _timeScale = 1f; }
+		internal static void Reset() { _time = _real = 0; _frameCount = 0; _timeScale = 1f; }
 	}
 
 	public static class Random
 	{
 		static System.Random _rnd = new System.Random(0);
 		public static void InitState(int seed) { _rnd = new System.Random(seed); }
-		public static float value { get { return (float)_rnd.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)_rnd.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : _rnd.Next(min, max); }
-		public static Vector2 insideUnitCircle { get { float a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
 	}
 
 	public static class Debug
@@ -39,19 +32,11 @@ namespace UnityEngine
 		static string Ctx(Object context) { return ReferenceEquals(context, null) ? "" : " [" + context.name + "]"; }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message + Ctx(context)); }
-		public static void LogFormat(string format, params object[] args) { Console.WriteLine(format, args); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { Console.WriteLine("Warning: " + message + Ctx(context)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { Console.WriteLine("Error: " + message + Ctx(context)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration) { }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -61,12 +46,10 @@ namespace UnityEngine
 	{
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get { return "1.0"; } }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
@@ -75,9 +58,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get { return 1280; } }
-		public static int height { get { return 720; } }
-		public static float dpi { get { return 160f; } }
+		public static int width { get { return 720; } }
+		public static int height { get { return 1280; } }
 		public static int sleepTimeout { get; set; }
 	}
 
@@ -85,11 +67,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -99,16 +78,12 @@ namespace UnityEngine
 		internal static List<Touch> _touches = new List<Touch>();
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
 		public static bool GetMouseButton(int b) { return _held[b]; }
 		public static bool GetMouseButtonDown(int b) { return _down[b]; }
 		public static bool GetMouseButtonUp(int b) { return _up[b]; }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int i) { return _touches[i]; }
 		public static Touch[] touches { get { return _touches.ToArray(); } }
-		public static bool anyKey { get { return _held[0] || _touches.Count > 0; } }
-		public static bool GetKeyDown(KeyCode k) { return false; }
-		public static bool GetKey(KeyCode k) { return false; }
 		// End of a frame: the down/up flags and touch deltas last one frame.
 		internal static void EndFrame()
 		{
@@ -118,14 +93,11 @@ namespace UnityEngine
 		internal static void Clear() { Array.Clear(_held, 0, 3); EndFrame(); _touches.Clear(); mousePosition = Vector3.zero; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323 }
 
 	public class GUIStyle
 	{
 		public int fontSize;
-		public GUIStyleState normal = new GUIStyleState();
 	}
-	public class GUIStyleState { public Color textColor = Color.black; }
 
 	public static class GUI
 	{

@@ -40,16 +40,18 @@ namespace UnityEngine
 			if (!_sceneNames.Contains(name)) _sceneNames.Add(name);
 			_builders[name] = build;
 		}
-		internal static string SceneName(int index) { return index >= 0 && index < _sceneNames.Count ? _sceneNames[index] : "#" + index; }
 
 		public static void LoadScene(string name) { LoadSceneNow(name); Frame(); }
 
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
+		// Each frame counts its game time, or its real time while timeScale is 0 (so a pause cannot hang the host).
 		public static void RunSeconds(float s)
 		{
-			if (Time.timeScale <= 0f) { RunFrames((int)Math.Round(s * 60f)); return; }
-			double end = Time._time + s - 1e-6;
-			while (Time._time < end) Frame();
+			for (double left = s - 1e-6; left > 0; )
+			{
+				left -= Time.timeScale > 0f ? Time.deltaTime : Time.Step;
+				Frame();
+			}
 		}
 
 		public static void PointerDown(Vector3 world) { Input.mousePosition = ToScreen(world); Input._held[0] = true; Input._down[0] = true; }
@@ -67,7 +69,7 @@ namespace UnityEngine
 			Input._touches.Clear();
 			for (int i = 0; i < screen.Length; i++)
 			{
-				Touch t = new Touch { fingerId = i, position = screen[i], tapCount = 1, deltaTime = Time.unscaledDeltaTime, phase = TouchPhase.Began };
+				Touch t = new Touch { position = screen[i], phase = TouchPhase.Began };
 				if (i < old.Count)
 				{
 					t.deltaPosition = screen[i] - old[i].position;
@@ -95,8 +97,16 @@ namespace UnityEngine
 		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
 
 		// ---- the frame ----
+		// Destroy takes effect at the end of the frame; what a scene load's Awake destroyed goes before any Start.
+		static void DestroyDoomed()
+		{
+			for (int i = 0; i < _doomed.Count; i++)
+				if (_doomed[i].Value <= Time._time + 1e-6) { Object o = _doomed[i].Key; _doomed.RemoveAt(i--); if (o) DestroyNow(o); }
+		}
+
 		public static void Frame()
 		{
+			DestroyDoomed();
 			Time._frameCount++;
 			Time._real += Time.Step;
 			Time._time += Time.deltaTime;
@@ -116,8 +126,7 @@ namespace UnityEngine
 			RunCoroutines();
 			_inEndOfFrame = false;
 
-			for (int i = 0; i < _doomed.Count; i++)
-				if (_doomed[i].Value <= Time._time + 1e-6) { Object o = _doomed[i].Key; _doomed.RemoveAt(i--); if (o) DestroyNow(o); }
+			DestroyDoomed();
 			if (_pendingScene != null)
 			{
 				string name = _pendingScene; AsyncOperation op = _pendingOp;
@@ -147,7 +156,7 @@ namespace UnityEngine
 			List<GameObject> survivors = new List<GameObject>(_roots);
 			_sceneName = name;
 			_sceneIndex = _sceneNames.IndexOf(name);
-			Time._levelStart = Time._time;
+			
 			build();
 			foreach (GameObject go in survivors)
 				if (go)

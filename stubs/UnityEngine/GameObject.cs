@@ -33,8 +33,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy { get { return _activeSelf && !_template && !_destroyed && ((object)_transform._parent == null || _transform._parent._go.activeInHierarchy); } }
 		internal bool activeChain { get { return _activeSelf && ((object)_transform._parent == null || _transform._parent._go.activeChain); } }
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -70,11 +68,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in _components) if (!c._destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
@@ -122,9 +115,9 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			if (!activeInHierarchy) return;
 			bool any = false;
 			foreach (Component c in _components.ToArray())
 				if (c is MonoBehaviour && !c._destroyed) any |= EngineHost.CallMessage(c, methodName, value);
@@ -133,7 +126,6 @@ namespace UnityEngine
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			foreach (Component c in GetComponentsInChildren(typeof(MonoBehaviour), false))
@@ -160,16 +152,6 @@ namespace UnityEngine
 				if (g != null) return g;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject root in EngineHost._roots.ToArray())
-				foreach (Transform t in root.GetComponentsInChildren<Transform>())
-					if (t._go.tag == tag) list.Add(t._go);
-			return list.ToArray();
 		}
 	}
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 		public TextAsset() { _text = ""; }
 		public TextAsset(string text) { _text = text; }
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
-		public override string ToString() { return _text; }
 	}
 
 	public static class Resources
@@ -41,7 +39,7 @@ namespace UnityEngine
 			}
 			else if (type.IsAssignableFrom(typeof(TextAsset)) && FirstExisting(file, ".xml", ".txt", ".json") != null)
 				o = new TextAsset(File.ReadAllText(FirstExisting(file, ".xml", ".txt", ".json"))) { name = Path.GetFileName(path) };
-			else if (HasPlaceholder(file) && !type.IsAbstract && type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
+			else if (HasPlaceholder(file) && !type.IsAbstract && type != typeof(TextAsset) && type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
 			{
 				o = (Object)Activator.CreateInstance(type, true);
 				o.name = Path.GetFileName(path);
@@ -65,8 +63,6 @@ namespace UnityEngine
 			}
 			return false;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	// Builds an inactive-in-scene, inert GameObject tree from the prefab data (CONTRACT section 4).
@@ -77,8 +73,9 @@ namespace UnityEngine
 
 		internal static GameObject Load(string file, string defaultName)
 		{
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+			try
 			{
+				using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
 				List<KeyValuePair<GameObject, JsonElement>> nodes = new List<KeyValuePair<GameObject, JsonElement>>();
 				GameObject root = Build(doc.RootElement, defaultName, null, nodes);
 				foreach (KeyValuePair<GameObject, JsonElement> n in nodes)
@@ -88,11 +85,12 @@ namespace UnityEngine
 					foreach (JsonProperty cp in comps.EnumerateObject())
 					{
 						Component c = n.Key.GetComponent(ResolveType(cp.Name));
-						foreach (JsonProperty fp in cp.Value.EnumerateObject()) SetMember(c, fp.Name, fp.Value, root, file);
+						foreach (JsonProperty fp in cp.Value.EnumerateObject()) SetMember(c, fp.Name, fp.Value, root);
 					}
 				}
 				return root;
 			}
+			catch (Exception e) { throw new Exception("Prefab data " + file + ": " + e.Message, e); }
 		}
 
 		static GameObject Build(JsonElement e, string defaultName, Transform parent, List<KeyValuePair<GameObject, JsonElement>> nodes)
@@ -111,7 +109,7 @@ namespace UnityEngine
 				foreach (JsonProperty cp in v.EnumerateObject())
 				{
 					Type t = ResolveType(cp.Name);
-					if (t == null) throw new Exception("Prefab " + name + ": unknown component type " + cp.Name);
+					if (t == null) throw new Exception("unknown component type " + cp.Name);
 					if (go.GetComponent(t) == null || go.GetComponent(t).GetType() != t) go.AddComponent(t);
 				}
 			nodes.Add(new KeyValuePair<GameObject, JsonElement>(go, e));
@@ -125,6 +123,10 @@ namespace UnityEngine
 		{
 			Type found;
 			if (_types.TryGetValue(name, out found)) return found;
+			// The game's assembly may not be loaded yet: load the app's own referenced assemblies first.
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (AssemblyName r in a.GetReferencedAssemblies())
+					if (File.Exists(Path.Combine(AppContext.BaseDirectory, r.Name + ".dll"))) Assembly.Load(r);
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] ts;
@@ -139,7 +141,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		static void SetMember(object target, string member, JsonElement value, GameObject root, string file)
+		static void SetMember(object target, string member, JsonElement value, GameObject root)
 		{
 			for (Type t = target.GetType(); t != null; t = t.BaseType)
 			{
@@ -149,7 +151,7 @@ namespace UnityEngine
 				PropertyInfo p = t.GetProperty(member, All | BindingFlags.DeclaredOnly);
 				if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType, root, p.CanRead ? p.GetValue(target) : null)); return; }
 			}
-			throw new Exception(file + ": " + target.GetType().Name + " has no member " + member);
+			throw new Exception(target.GetType().Name + " has no member " + member);
 		}
 
 		static float F(JsonElement a, int i, float d) { return i < a.GetArrayLength() ? a[i].GetSingle() : d; }
@@ -161,11 +163,18 @@ namespace UnityEngine
 			if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("ref", out r))
 			{
 				Transform t = root._transform.Find(r.GetString());
-				if (t == null) throw new Exception("Prefab " + root.name + ": no object at " + r.GetString());
+				if (t == null) throw new Exception("no object at " + r.GetString());
 				if (type == typeof(GameObject) || type == typeof(Object)) return t._go;
-				return t._go.GetComponent(type);
+				Component c = t._go.GetComponent(type);
+				if (c == null) throw new Exception("no " + type.Name + " at " + r.GetString());
+				return c;
 			}
-			if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("res", out r)) return Resources.Load(r.GetString(), type);
+			if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("res", out r))
+			{
+				Object o = Resources.Load(r.GetString(), type);
+				if (o == null) Debug.LogWarning("Prefab data: no resource " + r.GetString() + " (" + type.Name + ")");
+				return o;
+			}
 			if (typeof(UnityEventBase).IsAssignableFrom(type))
 			{
 				UnityEventBase ev = (UnityEventBase)(current ?? Activator.CreateInstance(type, true));
@@ -198,10 +207,10 @@ namespace UnityEngine
 			if (v.ValueKind == JsonValueKind.Object)
 			{
 				object o = current ?? Activator.CreateInstance(type, true);
-				foreach (JsonProperty p in v.EnumerateObject()) SetMember(o, p.Name, p.Value, root, root.name);
+				foreach (JsonProperty p in v.EnumerateObject()) SetMember(o, p.Name, p.Value, root);
 				return o;
 			}
-			throw new Exception("Prefab " + root.name + ": cannot read " + v.GetRawText() + " as " + type.Name);
+			throw new Exception("cannot read " + v.GetRawText() + " as " + type.Name);
 		}
 
 		static void AddCall(UnityEventBase ev, JsonElement call, GameObject root)
@@ -210,12 +219,12 @@ namespace UnityEngine
 			string path = call.TryGetProperty("target", out v) ? v.GetString() : "";
 			string method = call.GetProperty("method").GetString();
 			Transform t = root._transform.Find(path);
-			if (t == null) throw new Exception("Prefab " + root.name + ": no object at " + path);
+			if (t == null) throw new Exception("no object at " + path);
 			Component target = null;
 			if (call.TryGetProperty("component", out v)) target = t._go.GetComponent(ResolveType(v.GetString()));
 			else foreach (Component c in t._go._components) if (EngineHost.FindMethod(c.GetType(), method) != null) { target = c; break; }
 			MethodInfo m = target == null ? null : EngineHost.FindMethod(target.GetType(), method);
-			if (m == null) throw new Exception("Prefab " + root.name + ": no method " + method + " at '" + path + "'");
+			if (m == null) throw new Exception("no method " + method + " at '" + path + "'");
 			bool hasArg = call.TryGetProperty("arg", out v);
 			ParameterInfo[] ps = m.GetParameters();
 			ev.AddPersistent(target, method, hasArg, hasArg && ps.Length == 1 ? Convert(v, ps[0].ParameterType, root, null) : null);

@@ -7,7 +7,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	// One inspector entry: a method on a target object, with an optional fixed argument.
 	[Serializable]
@@ -23,9 +22,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].methodName; }
-		public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].target; }
 		internal void AddPersistent(Object target, string method, bool hasArg, object arg)
 		{
 			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = method, hasArgument = hasArg, argument = arg });
@@ -51,8 +47,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction> _calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { _calls.Add(call); }
-		public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-		public void RemoveAllListeners() { _calls.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(null);
@@ -65,8 +59,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-		public void RemoveAllListeners() { _calls.Clear(); }
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(new object[] { arg0 });
