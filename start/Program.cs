@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	const string HELP = "commands: press PATH | down X Y | move X Y | up X Y | zoom D | wait N | show | help | quit";
+	const string HELP = "commands: press PATH | drag PATH | down X Y | move X Y | up X Y | zoom D | wait N | show | help | quit";
 
 	public static void Main(string[] args)
 	{
@@ -39,6 +39,10 @@ public static class Program
 		{
 			case "press":
 				if (!EngineHost.Press(arg)) Console.WriteLine("nothing to press at " + arg);
+				EngineHost.RunFrames(2);
+				break;
+			case "drag":
+				if (!EngineHost.Drag(arg)) Console.WriteLine("nothing to drag at " + arg);
 				EngineHost.RunFrames(2);
 				break;
 			case "down": EngineHost.PointerDown(point(arg)); EngineHost.RunFrames(2); break;

@@ -127,7 +127,10 @@ namespace DG.Tweening
 
 		internal static Tweener make(Object target, float duration, Func<Action<float>> setup, bool raw = false)
 		{
-			return add(new Tweener { target = target, duration = duration, setup = setup, raw = raw });
+			Tweener t = new Tweener { target = target, duration = duration, setup = setup, raw = raw };
+			// As DOTween's safe mode does, a shortcut on a missing target is killed with a warning.
+			if ((object)target == null) { Debug.LogWarning("DOTWEEN: target is missing or null; the tween is killed"); t.active = false; return t; }
+			return add(t);
 		}
 
 		public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)

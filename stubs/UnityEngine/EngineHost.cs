@@ -80,17 +80,25 @@ namespace UnityEngine
 		}
 
 		// The active object at a hierarchy path "Root/child/child" (the first active root of that name that has it).
+		// The active object at a hierarchy path "Root/child/child"; "name#2" is the third active
+		// child of that name (list items share one name).
 		public static GameObject Find(string path)
 		{
-			int cut = path.IndexOf('/');
-			string rootName = cut < 0 ? path : path.Substring(0, cut);
-			foreach (GameObject root in _roots.ToArray())
+			List<Transform> level = new List<Transform>();
+			foreach (GameObject root in _roots) level.Add(root._transform);
+			Transform found = null;
+			foreach (string part in path.Split('/'))
 			{
-				if (root.name != rootName || !root.activeInHierarchy) continue;
-				Transform t = cut < 0 ? root._transform : root._transform.Find(path.Substring(cut + 1));
-				if (t != null && t._go.activeInHierarchy) return t._go;
+				int hash = part.LastIndexOf('#'), index = 0;
+				string name = hash < 0 ? part : part.Substring(0, hash);
+				if (hash >= 0) index = int.Parse(part.Substring(hash + 1));
+				found = null;
+				foreach (Transform t in level)
+					if (t._go.name == name && t._go.activeInHierarchy && index-- == 0) { found = t; break; }
+				if (found == null) return null;
+				level = found._children;
 			}
-			return null;
+			return found._go;
 		}
 
 		// Sends OnApplicationPause(paused) to the MonoBehaviours of all active objects.

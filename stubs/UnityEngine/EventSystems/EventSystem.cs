@@ -13,7 +13,7 @@ namespace UnityEngine.EventSystems
 		public GameObject gameObject;
 	}
 
-	public class PointerEventData
+	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) { }
 		public Vector2 position;

@@ -7,9 +7,15 @@ namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
-		// Taps the active object at path: pointer-down, click (Button.onClick, Toggle flip, other click
-		// handlers) and begin-drag handlers, in that order; it is the object under the pointer for the next frame.
-		public static bool Press(string path)
+		// Taps the active object at path: pointer-down and click (Button.onClick, Toggle flip, other click
+		// handlers), in that order; it is the object under the pointer for the next frame.
+		public static bool Press(string path) { return PointAt(path, false); }
+
+		// Starts a drag on the active object at path: the pointer goes down on it and its begin-drag
+		// handlers run; PointerMove and PointerUp at world points go on with the drag.
+		public static bool Drag(string path) { return PointAt(path, true); }
+
+		static bool PointAt(string path, bool drag)
 		{
 			GameObject go = Find(path);
 			if (go == null || !go.activeInHierarchy) return false;
@@ -32,8 +38,12 @@ namespace UnityEngine
 			e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
 			MonoBehaviour[] all = go.GetComponents<MonoBehaviour>();
 			foreach (MonoBehaviour m in all) if (m is IPointerDownHandler && Live(m)) ((IPointerDownHandler)m).OnPointerDown(e);
-			foreach (MonoBehaviour m in all) if (m is IPointerClickHandler && Live(m)) ((IPointerClickHandler)m).OnPointerClick(e);
-			foreach (MonoBehaviour m in all) if (m is IBeginDragHandler && Live(m)) ((IBeginDragHandler)m).OnBeginDrag(e);
+			if (drag)
+			{
+				Input.mousePosition = e.position; Input._held[0] = true; Input._down[0] = true;
+				foreach (MonoBehaviour m in all) if (m is IBeginDragHandler && Live(m)) ((IBeginDragHandler)m).OnBeginDrag(e);
+			}
+			else foreach (MonoBehaviour m in all) if (m is IPointerClickHandler && Live(m)) ((IPointerClickHandler)m).OnPointerClick(e);
 			return true;
 		}
 

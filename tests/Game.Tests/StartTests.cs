@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : Play
+{
+	[Fact]
+	public void eachSceneBuildsItsObjects()
+	{
+		EngineHost.LoadScene("StartScene");
+		Assert.NotNull(find("StartView/newBtn"));
+		Assert.True(SoundManager.instance != null);
+		Assert.True(ADMobManager.instance != null);
+
+		press("StartView/newBtn");
+		Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+		Assert.NotNull(find("LoadingBattleView"));
+
+		EngineHost.RunSeconds(1);
+		Assert.Equal("BattleScene", SceneManager.GetActiveScene().name);
+		Assert.NotNull(find("BottomView"));
+		Assert.True(EnemeyWaveManager.instance != null);
+		Assert.Contains(UnitManager.instance.getUnitsByTeam(TeamEnum.FRIEND), p => p.name == "MCV");
+		// A first play shows the tutorial before the skill chooser.
+		Assert.NotNull(find("TutoView(Clone)"));
+	}
+
+	[Fact]
+	public void addUnitTakesAUnitFromThePoolThatUnitManagerLists()
+	{
+		newGame();
+		GameObject unit = new AddUnitCommand().excute("Tank", TeamEnum.ENEMEY, new Vector3(0, 4, 0), true);
+		EngineHost.RunFrames(2);
+		Assert.Contains(unit, UnitManager.instance.getUnitsByTeam(TeamEnum.ENEMEY));
+		Assert.Equal(TeamEnum.ENEMEY, unit.GetComponent<AUnit>().team);
+		Assert.True(unit.activeSelf);
+	}
+}
