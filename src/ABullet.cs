@@ -119,7 +119,8 @@ public class ABullet : MonoBehaviour
 
     /// <summary>
     /// Damage lands only if the target is still active and is the same instance, judged by insDex.
-    /// onKillEnemey runs only when this hit turns a living unit dead.
+    /// onKillEnemey, and the kill's exp for the owner (while it is still the unit that fired), run
+    /// only when this hit turns a living unit dead.
     /// </summary>
     virtual protected void onHitUnit(bool recycle = true) {
         var skip = false;
@@ -130,6 +131,9 @@ public class ABullet : MonoBehaviour
             unit.life -= counterDamage;
             if (!skip && unit.dead) {
                 onKillEnemey();
+                if (owner != null && owner.activeSelf && owner.GetComponent<AUnit>().insDex == ownerInsDex) {
+                    owner.GetComponent<UnitExp>().onKillUnit(target);
+                }
             }
         }
         if (recycle) {

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class EnemeyWaveManager : MonoBehaviour
 {
-	public const int TOTAL_WAVE = 80;
+	const int TOTAL_WAVE = 80;
 	public static EnemeyWaveManager instance;
 
 	public delegate void WaveDelegate();
@@ -69,7 +69,7 @@ public class EnemeyWaveManager : MonoBehaviour
 			{
 				break;
 			}
-			while (!isOver && enemeyLeft)
+			while (!isOver && UnitManager.instance.getUnitsByTeam(TeamEnum.ENEMEY).Count > 0)
 			{
 				yield return null;
 			}
@@ -89,18 +89,6 @@ public class EnemeyWaveManager : MonoBehaviour
 		if (!isOver && onAllWaveSent != null)
 		{
 			onAllWaveSent();
-		}
-	}
-
-	/// <summary>
-	/// Enemies turned friendly by a skill for a while still belong to the wave.
-	/// </summary>
-	bool enemeyLeft
-	{
-		get
-		{
-			return UnitManager.instance.getUnitsByTeam(TeamEnum.ENEMEY).Count > 0
-				|| UnitManager.instance.getAllUnits().Exists(p => p.GetComponent<SwitchTeamBuff>() != null);
 		}
 	}
 

@@ -151,12 +151,12 @@ public class SoundManager : MonoBehaviour
         set
         {
             _musicVolumeScale = value;
+            PlayerPrefs.SetFloat("musicVol", value);
 
-            // The value is only persisted and applied while a clip is loaded; with no clip it
-            // stays in memory only.
+            // The value is only applied while a clip is loaded; with no clip the next fade-in
+            // uses it.
             if (musicAudioSource != null && musicAudioSource.clip != null)
             {
-                PlayerPrefs.SetFloat("musicVol", value);
                 musicAudioSource.volume = _musicVolumeScale;
                 // Zero pauses rather than stops, so raising the volume again resumes from the same
                 // point.

@@ -39,7 +39,9 @@ class UserWaveDataUtil
                 UnitWithPos posAndID = new UnitWithPos();
                 posAndID.unitID = UnitConfProxy.instance.getUnitVOByPrefabName(p.name).id;
                 posAndID.unitLevel = exp.level;
-                posAndID.unitLife = u.life;
+                // Life at level ratio 1: the rebuilt unit applies its level when it starts, which
+                // scales its life by the level's ratio.
+                posAndID.unitLife = u.life / u.lifeRatio;
                 posAndID.posX = move.transform.position.x;
                 posAndID.posY = move.transform.position.y;
                 posAndID.haveAI = move.GetComponent<AAI>() != null;
@@ -109,8 +111,7 @@ class UserWaveDataUtil
         data.units.ForEach(p => {
             UnitVO vo = UnitConfProxy.instance.getUnitVOByID(p.unitID);
             GameObject go = new AddUnitCommand().excute(vo.prefabName, TeamEnum.FRIEND, new Vector3(p.posX, p.posY), p.haveAI);
-            // Level is set before life so the level's life ratio does not rescale the restored
-            // health.
+            // The level waits for the unit's Start and then scales the life set here.
             go.GetComponent<UnitExp>().forceSetLevel(p.unitLevel, false);
             go.GetComponent<AUnit>().forceSetLife(p.unitLife);
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	const string HELP = "commands: press PATH | drag PATH | down X Y | move X Y | up X Y | zoom D | wait N | show | help | quit";
+	const string HELP = "commands: press PATH | drag PATH | down X Y | move X Y | up X Y | zoom D | wait N | background | foreground | show | help | quit";
 
 	public static void Main(string[] args)
 	{
@@ -39,7 +39,7 @@ public static class Program
 		{
 			case "press":
 				if (!EngineHost.Press(arg)) Console.WriteLine("nothing to press at " + arg);
-				EngineHost.RunFrames(2);
+				EngineHost.RunFrames(6);
 				break;
 			case "drag":
 				if (!EngineHost.Drag(arg)) Console.WriteLine("nothing to drag at " + arg);
@@ -58,6 +58,7 @@ public static class Program
 				EngineHost.Frame();
 				break;
 			case "wait": EngineHost.RunSeconds(number(arg)); break;
+			case "background": case "foreground": EngineHost.ApplicationPause(cmd == "background"); EngineHost.RunFrames(2); break;
 			case "show": Console.Write(EngineHost.Dump()); break;
 			default: Console.WriteLine(HELP); break;
 		}

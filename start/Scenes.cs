@@ -130,7 +130,7 @@ public static class Scenes
 		make("MouseManager", go => go.AddComponent<MouseManager>());
 		make("ManuChooseTargetManager", go => go.AddComponent<ManuChooseTargetManager>());
 		make("MapSize", go => go.AddComponent<MapSize>().mcvTrans = mcvTrans);
-		make("ZoomControler", go => go.AddComponent<ZoomControler>().cam = Camera.main);
+		make("ZoomControler", go => { ZoomControler z = go.AddComponent<ZoomControler>(); z.cam = Camera.main; z.max = 1.1f; });
 		make("MissileRainLauncher", go =>
 		{
 			go.transform.position = new Vector3(0, -9, 0);

@@ -128,14 +128,15 @@ namespace DG.Tweening
 		internal static Tweener make(Object target, float duration, Func<Action<float>> setup, bool raw = false)
 		{
 			Tweener t = new Tweener { target = target, duration = duration, setup = setup, raw = raw };
-			// As DOTween's safe mode does, a shortcut on a missing target is killed with a warning.
-			if ((object)target == null) { Debug.LogWarning("DOTWEEN: target is missing or null; the tween is killed"); t.active = false; return t; }
+			// As DOTween's safe mode does (logging errors only), a shortcut on a missing target is quietly killed.
+			if ((object)target == null) { t.active = false; return t; }
 			return add(t);
 		}
 
 		public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
 		{
-			return make(null, duration, () => k => setter(startValue + (endValue - startValue) * k));
+			// A tween with no target: never killed as a missing one.
+			return add(new Tweener { duration = duration, setup = () => k => setter(startValue + (endValue - startValue) * k) });
 		}
 
 		public static Sequence Sequence() { return add(new Sequence { ease = Ease.Linear }); }

@@ -24,7 +24,8 @@ namespace UnityEngine
 		// ---- host API ----
 		public static void Reset(string prefsFolder)
 		{
-			foreach (GameObject go in _roots.ToArray()) DestroyNow(go);
+			// Again for objects made while destroying (an OnDestroy or OnDisable that starts a tween makes its updater).
+			while (_roots.Count > 0) foreach (GameObject go in _roots.ToArray()) DestroyNow(go);
 			_roots.Clear(); _ticking.Clear(); _coroutines.Clear(); _doomed.Clear();
 			_sceneName = null; _sceneIndex = -1; _pendingScene = null; _pendingOp = null;
 			Camera.ClearAll();

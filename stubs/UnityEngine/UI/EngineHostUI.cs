@@ -49,8 +49,9 @@ namespace UnityEngine
 
 		static bool Live(MonoBehaviour m) { return m != null && m.enabled && m.gameObject.activeInHierarchy; }
 
-		// One line per active object, two spaces per level: name, "text" of a Text, [on]/[off] of a Toggle,
-		// then [off] when a Button or Toggle is not interactable.
+		// One line per active object, two spaces per level: name, "text" of a Text, <sprite> and [fill f] of a
+		// shown Image, [alpha a] of a CanvasGroup, [on]/[off] of a Toggle, then [off] when a Button or Toggle
+		// is not interactable.
 		public static string Dump()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -62,8 +63,14 @@ namespace UnityEngine
 		{
 			if (!t.gameObject.activeInHierarchy) return;
 			sb.Append(' ', depth * 2).Append(t.name);
+			if (depth == 0 && t.position != Vector3.zero) sb.Append(" @").Append(t.position.x.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(',').Append(t.position.y.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 			Text txt = t.GetComponent<Text>();
 			if (txt != null && txt.enabled) sb.Append(" \"").Append(txt.text.Replace("\n", "\\n")).Append('"');
+			Image img = t.GetComponent<Image>();
+			if (img != null && img.enabled && img.sprite != null) sb.Append(" <").Append(img.sprite.name).Append('>');
+			if (img != null && img.enabled && img.fillAmount < 1f) sb.Append(" [fill ").Append(img.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+			CanvasGroup cg = t.GetComponent<CanvasGroup>();
+			if (cg != null && cg.alpha < 1f) sb.Append(" [alpha ").Append(cg.alpha.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 			Toggle tg = t.GetComponent<Toggle>();
 			if (tg != null) sb.Append(tg.isOn ? " [on]" : " [off]");
 			Selectable sel = t.GetComponent<Selectable>();
