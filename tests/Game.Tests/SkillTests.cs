@@ -43,7 +43,7 @@ public class SkillTests : Play
 
 	static List<GameObject> team(TeamEnum t) { return UnitManager.instance.getUnitsByTeam(t); }
 	static AUnit unit(string name) { return team(TeamEnum.FRIEND).Find(p => p.name == name).GetComponent<AUnit>(); }
-	static int count(string name) { return System.Array.FindAll(EngineHost.Dump().Split('\n'), l => l == name).Length; }
+	static int count(string name) { return System.Array.FindAll(EngineHost.Dump().Split('\n'), l => l == name || l.StartsWith(name + " ")).Length; }
 	static Color tint(GameObject g) { return g.GetComponentInChildren<SpriteRenderer>().color; }
 
 	/// <summary>Where the enemies are thickest: the first enemy's position.</summary>
