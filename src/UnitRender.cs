@@ -22,9 +22,7 @@ public class UnitRender : ARender
 		GameSession.instance.onMomeyChange += refreshMoney;
 	}
 	void OnDestroy(){
-		if (GameSession.instance != null) {
-			GameSession.instance.onMomeyChange -= refreshMoney;
-		}
+		GameSession.instance.onMomeyChange -= refreshMoney;
 	}
 	protected override void refreshView()
 	{

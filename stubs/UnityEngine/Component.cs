@@ -65,6 +65,5 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine, null); }
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, null, methodName); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
 	}
 }

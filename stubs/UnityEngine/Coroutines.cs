@@ -29,7 +29,6 @@ namespace UnityEngine
 	{
 		internal bool _done;
 		internal float _progress;
-		public bool isDone { get { return _done; } }
 		public float progress { get { return _progress; } }
 		public bool allowSceneActivation { get; set; } = true;
 	}

@@ -12,7 +12,6 @@ namespace UnityEngine
 		static float _timeScale = 1f;
 		public static float time { get { return (float)_time; } }
 		public static float deltaTime { get { return Step * _timeScale; } }
-		public static float unscaledDeltaTime { get { return Step; } }
 		public static float realtimeSinceStartup { get { return (float)_real; } }
 		public static int frameCount { get { return _frameCount; } }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = Math.Max(0f, value); } }

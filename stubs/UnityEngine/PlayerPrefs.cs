@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		class Data
 		{
-			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
 			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
@@ -28,19 +27,15 @@ namespace UnityEngine
 		}
 		internal static void SetFolder(string folder) { _folder = folder; _data = null; }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { int v; return D.ints.TryGetValue(key, out v) ? v : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { float v; return D.floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return D.strings.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { Remove(key); D.ints[key] = value; Save(); }
 		public static void SetFloat(string key, float value) { Remove(key); D.floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Remove(key); D.strings[key] = value; Save(); }
-		public static bool HasKey(string key) { return D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Remove(key); Save(); }
+		public static bool HasKey(string key) { return D.floats.ContainsKey(key) || D.strings.ContainsKey(key); }
 		public static void DeleteAll() { _data = new Data(); Save(); }
-		static void Remove(string key) { D.ints.Remove(key); D.floats.Remove(key); D.strings.Remove(key); }
+		static void Remove(string key) { D.floats.Remove(key); D.strings.Remove(key); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(_folder);

@@ -5,14 +5,12 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal string _name;
-		internal int _index;
 		public string name { get { return _name; } }
-		public int buildIndex { get { return _index; } }
 	}
 
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() { Scene s; s._name = EngineHost._sceneName; s._index = EngineHost._sceneIndex; return s; }
+		public static Scene GetActiveScene() { Scene s; s._name = EngineHost._sceneName; return s; }
 		public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName, null); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { AsyncOperation op = new AsyncOperation(); EngineHost.RequestScene(sceneName, op); return op; }
 	}

@@ -53,7 +53,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-		public int GetSiblingIndex() { return (object)_parent != null ? _parent._children.IndexOf(this) : EngineHost._roots.IndexOf(_go); }
 		public void SetSiblingIndex(int index)
 		{
 			if ((object)_parent == null) return;
@@ -66,7 +65,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return (object)_parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public int positionCount { get { return positions.Length; } set { System.Array.Resize(ref positions, value); } }
 		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
 		public void SetPositions(Vector3[] value) { System.Array.Copy(value, positions, Mathf.Min(value.Length, positions.Length)); }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
