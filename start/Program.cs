@@ -14,6 +14,8 @@ public static class Program
 	{
 		Scenes.register();
 		EngineHost.Reset("prefs");
+		// The engine seeds its random numbers afresh at each start; the host's Reset fixes them for the tests.
+		UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
 		EngineHost.LoadScene("StartScene");
 		Console.WriteLine(HELP);
 		string line;
@@ -49,7 +51,8 @@ public static class Program
 			case "move": EngineHost.PointerMove(point(arg)); EngineHost.RunFrames(2); break;
 			case "up": EngineHost.PointerUp(point(arg)); EngineHost.RunFrames(2); break;
 			case "zoom":
-				float d = number(arg) / 2;
+				// Half the change of spread for each finger; they meet at 360 at most, never cross.
+				float d = Math.Max(number(arg) / 2, -60);
 				EngineHost.SetTouches(new Vector2(300, 640), new Vector2(420, 640));
 				EngineHost.Frame();
 				EngineHost.SetTouches(new Vector2(300 - d, 640), new Vector2(420 + d, 640));

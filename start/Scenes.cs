@@ -114,7 +114,13 @@ public static class Scenes
 	static void buildBattle()
 	{
 		buildCommon();
-		make("Pathfinder2D", go => go.AddComponent<Pathfinder2D>());
+		make("Pathfinder2D", go =>
+		{
+			Pathfinder2D map = go.AddComponent<Pathfinder2D>();
+			map.Tilesize = 0.8f;
+			map.MapStartPosition = new Vector2(-3.2f, -8f);
+			map.MapEndPosition = new Vector2(3.2f, 8f);
+		});
 		Transform mcvTrans = make("MCVPos", go => go.transform.position = new Vector3(0, -7.2f, 0)).transform;
 		make("ObjectPool", go =>
 		{

@@ -7,9 +7,9 @@ public class Pathfinder2D : MonoBehaviour
 {
 	public static Pathfinder2D Instance;
 
-	public float Tilesize = 0.8f;
-	public Vector2 MapStartPosition = new Vector2(-3.2f, -8f);
-	public Vector2 MapEndPosition = new Vector2(3.2f, 8f);
+	public float Tilesize;
+	public Vector2 MapStartPosition;
+	public Vector2 MapEndPosition;
 	public float z = 0f;
 	public int maxSearchesPerFrame = 5;
 

@@ -127,6 +127,7 @@ namespace UnityEngine
 					object r = Call(c, "Start", null);
 					if (r is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)r, "Start");
 				}
+			SendClick();
 			Tick("Update");
 			RunCoroutines();
 			Tick("LateUpdate");

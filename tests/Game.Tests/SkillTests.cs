@@ -191,10 +191,13 @@ public class SkillTests : Play
 		Vector3 at = enemy();
 		int money = GameSession.instance.money;
 		cast(0, at, true);
+		List<GameObject> marked = team(TeamEnum.ENEMEY).FindAll(p => p.GetComponent<AddMoneyBuff>() != null);
 		cast(1, at, false);
 		EngineHost.RunSeconds(4);
-		Assert.True(GameSession.instance.killEnemey > 0);
-		Assert.Equal(money + 2 * 6 * GameSession.instance.killEnemey, GameSession.instance.money);
+		// Each kill pays its award; a kill of a unit the bounty marked pays it again.
+		int markedKilled = marked.FindAll(p => !team(TeamEnum.ENEMEY).Contains(p)).Count;
+		Assert.True(markedKilled > 0);
+		Assert.Equal(money + 6 * (GameSession.instance.killEnemey + markedKilled), GameSession.instance.money);
 	}
 
 	[Fact]
@@ -224,6 +227,22 @@ public class SkillTests : Play
 		EngineHost.Drag(BAR + 1);
 		EngineHost.RunFrames(2);
 		Assert.Null(find("DragSkillManager"));
+	}
+
+	[Fact]
+	public void aPressOnTheUiCancelsASkillWaitingForItsTap()
+	{
+		battle(3);
+		ready(0);
+		press(BAR + 0);
+		Assert.NotNull(find("DragSkillManager"));
+		press("BottomView/Panel/unitList/UnitRender(Clone)#0");
+		Assert.Null(find("DragSkillManager"));
+		Vector3 at = new Vector3(0, -3.6f, 0);
+		EngineHost.PointerDown(at); EngineHost.RunFrames(2);
+		EngineHost.PointerUp(at); EngineHost.RunFrames(2);
+		Assert.Equal(0, GameSession.instance.useSKills);
+		Assert.Contains(team(TeamEnum.FRIEND), p => p.name == "GunTower");
 	}
 
 	[Fact]

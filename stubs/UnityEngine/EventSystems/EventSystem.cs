@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 
@@ -24,14 +23,14 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current { get; set; }
 
-		// The UI object the host pressed (EngineHost.Press), under the pointer until frame _pointerFrame.
+		// The UI object the host pressed or dragged (EngineHost.Press/Drag), under the pointer until frame _pointerFrame.
 		internal static GameObject _pointerTarget;
 		internal static int _pointerFrame;
 
 		void OnEnable() { current = this; }
 		void OnDisable() { if (current == this) current = null; }
 
-		// What lies under the pointer: the object the host pressed this frame, else nothing.
+		// What lies under the pointer: the object the host is pressing, else nothing.
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();

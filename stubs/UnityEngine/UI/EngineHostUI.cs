@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: host API for the UI (Press = what a tap on a UI object does, Dump = the screen as text).
+using System;
 using System.Text;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -7,13 +8,16 @@ namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
-		// Taps the active object at path: pointer-down and click (Button.onClick, Toggle flip, other click
-		// handlers), in that order; it is the object under the pointer for the next frame.
+		// Taps the active object at path as the engine makes of a touch: the pointer goes down on it in one frame,
+		// then is released and the click sent (Button.onClick, Toggle flip, other click handlers) in the next,
+		// inside that frame before its Updates; the object is under the pointer in both frames.
 		public static bool Press(string path) { return PointAt(path, false); }
 
 		// Starts a drag on the active object at path: the pointer goes down on it and its begin-drag
 		// handlers run; PointerMove and PointerUp at world points go on with the drag.
 		public static bool Drag(string path) { return PointAt(path, true); }
+
+		static Action _click;
 
 		static bool PointAt(string path, bool drag)
 		{
@@ -31,20 +35,31 @@ namespace UnityEngine
 				if (canvas == null) canvas = t.GetComponent<Canvas>();
 			}
 			EventSystem._pointerTarget = go;
-			EventSystem._pointerFrame = Time.frameCount + 1;
+			EventSystem._pointerFrame = Time.frameCount + (drag ? 1 : 2);
 			Camera cam = canvas != null ? canvas.worldCamera : null;
 			PointerEventData e = new PointerEventData(EventSystem.current);
 			e.position = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
 			e.pointerCurrentRaycast = new RaycastResult { gameObject = go };
 			MonoBehaviour[] all = go.GetComponents<MonoBehaviour>();
-			foreach (MonoBehaviour m in all) if (m is IPointerDownHandler && Live(m)) ((IPointerDownHandler)m).OnPointerDown(e);
+			Input.mousePosition = e.position; Input._held[0] = true; Input._down[0] = true;
 			if (drag)
 			{
-				Input.mousePosition = e.position; Input._held[0] = true; Input._down[0] = true;
 				foreach (MonoBehaviour m in all) if (m is IBeginDragHandler && Live(m)) ((IBeginDragHandler)m).OnBeginDrag(e);
+				return true;
 			}
-			else foreach (MonoBehaviour m in all) if (m is IPointerClickHandler && Live(m)) ((IPointerClickHandler)m).OnPointerClick(e);
+			Frame();
+			Input._held[0] = false; Input._up[0] = true;
+			_click = () => { foreach (MonoBehaviour m in all) if (m is IPointerClickHandler && Live(m)) ((IPointerClickHandler)m).OnPointerClick(e); };
+			Frame();
 			return true;
+		}
+
+		// The click of a press, sent in the frame of its release.
+		static void SendClick()
+		{
+			Action click = _click;
+			_click = null;
+			if (click != null) click();
 		}
 
 		static bool Live(MonoBehaviour m) { return m != null && m.enabled && m.gameObject.activeInHierarchy; }
