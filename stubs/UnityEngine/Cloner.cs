@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Assembly _engine = typeof(Object).Assembly;
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion rot, bool hasPos)
+		internal static Object Instantiate(Object original)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original)._go : null);
@@ -28,15 +28,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> kv in map)
 				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map, 0);
 			root.name = src.name + "(Clone)";
-			Transform rt = root._transform;
-			if (parent != null)
-			{
-				rt._parent = parent;
-				parent._children.Add(rt);
-				if (!hasPos && worldStays) { rt.position = src._transform.position; rt.rotation = src._transform.rotation; }
-			}
-			else if (!hasPos) { rt._localPosition = src._transform.position; rt._localRotation = src._transform.rotation; }
-			if (hasPos) { rt.position = pos.Value; rt.rotation = rot; }
+			root._transform._localPosition = src._transform.position; root._transform._localRotation = src._transform.rotation;
 			EngineHost.Enter(root);
 			return (Object)map[original];
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines, messages).
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines).
 using System;
 using System.Collections;
 
@@ -26,11 +26,6 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return _go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return _go.GetComponentsInParent<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { _go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { _go.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName) { _go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { _go.BroadcastMessage(methodName, parameter); }
 	}
 
 	public class Behaviour : Component
@@ -53,17 +48,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			System.Reflection.MethodInfo m = EngineHost.FindMethod(GetType(), methodName);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return EngineHost.StartCoroutine(this, r as IEnumerator, methodName);
-		}
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine, null); }
-		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, null, methodName); }
 	}
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour _owner;
-		internal IEnumerator _routine;
-		internal string _name;
 		internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		internal bool _done;
 		internal object _wait;      // what the coroutine waits for (see EngineHost.Ready)
@@ -28,8 +26,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool _done;
-		internal float _progress;
-		public float progress { get { return _progress; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

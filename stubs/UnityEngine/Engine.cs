@@ -28,13 +28,9 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		static string Ctx(Object context) { return ReferenceEquals(context, null) ? "" : " [" + context.name + "]"; }
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Console.WriteLine(message + Ctx(context)); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { Console.WriteLine("Warning: " + message + Ctx(context)); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { Console.WriteLine("Error: " + message + Ctx(context)); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 	}
 
@@ -50,10 +46,9 @@ namespace UnityEngine
 		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Screen
 	{
@@ -62,13 +57,10 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -82,12 +74,11 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) { return _up[b]; }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int i) { return _touches[i]; }
-		public static Touch[] touches { get { return _touches.ToArray(); } }
 		// End of a frame: the down/up flags and touch deltas last one frame.
 		internal static void EndFrame()
 		{
 			Array.Clear(_down, 0, 3); Array.Clear(_up, 0, 3);
-			for (int i = 0; i < _touches.Count; i++) { Touch t = _touches[i]; t.deltaPosition = Vector2.zero; t.phase = TouchPhase.Stationary; _touches[i] = t; }
+			for (int i = 0; i < _touches.Count; i++) { Touch t = _touches[i]; t.deltaPosition = Vector2.zero; _touches[i] = t; }
 		}
 		internal static void Clear() { Array.Clear(_held, 0, 3); EndFrame(); _touches.Clear(); mousePosition = Vector3.zero; }
 	}

@@ -70,17 +70,12 @@ namespace UnityEngine
 			Input._touches.Clear();
 			for (int i = 0; i < screen.Length; i++)
 			{
-				Touch t = new Touch { position = screen[i], phase = TouchPhase.Began };
-				if (i < old.Count)
-				{
-					t.deltaPosition = screen[i] - old[i].position;
-					t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
-				}
+				Touch t = new Touch { position = screen[i] };
+				if (i < old.Count) t.deltaPosition = screen[i] - old[i].position;
 				Input._touches.Add(t);
 			}
 		}
 
-		// The active object at a hierarchy path "Root/child/child" (the first active root of that name that has it).
 		// The active object at a hierarchy path "Root/child/child"; "name#2" is the third active
 		// child of that name (list items share one name).
 		public static GameObject Find(string path)
@@ -125,7 +120,7 @@ namespace UnityEngine
 				{
 					c._started = true;
 					object r = Call(c, "Start", null);
-					if (r is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)r, "Start");
+					if (r is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
 				}
 			SendClick();
 			Tick("Update");
@@ -141,8 +136,8 @@ namespace UnityEngine
 			{
 				string name = _pendingScene; AsyncOperation op = _pendingOp;
 				_pendingScene = null; _pendingOp = null;
-				if (op == null || op.allowSceneActivation) { LoadSceneNow(name); if (op != null) { op._progress = 1f; op._done = true; } }
-				else { op._progress = 0.9f; _pendingScene = name; _pendingOp = op; }
+				LoadSceneNow(name);
+				if (op != null) op._done = true;
 			}
 			Input.EndFrame();
 			_ticking.RemoveAll(c => c._destroyed);
@@ -210,7 +205,7 @@ namespace UnityEngine
 				if (c._running)
 				{
 					c._running = false;
-					if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null);
+					if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 					Call(c, "OnDisable", null);
 				}
 			foreach (Transform t in go._transform._children.ToArray()) Deactivate(t._go);
@@ -270,7 +265,7 @@ namespace UnityEngine
 			if (c is Transform) { DestroyNow(c._go); return; }
 			if (c != null)
 			{
-				if (c._running) { c._running = false; if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null); Call(c, "OnDisable", null); }
+				if (c._running) { c._running = false; if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c); Call(c, "OnDisable", null); }
 				if (c._awoken) Call(c, "OnDestroy", null);
 				c._destroyed = true;
 				c._go._components.Remove(c);
@@ -285,7 +280,7 @@ namespace UnityEngine
 			if (mark) go._destroyed = true;
 			foreach (Component c in go._components.ToArray())
 			{
-				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null);
+				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 				if (mark) c._destroyed = true;
 				else if (c._awoken && !c._destroyed) { c._awoken = false; Call(c, "OnDestroy", null); }
 			}
@@ -293,7 +288,7 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner._go.activeInHierarchy)
@@ -301,17 +296,17 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { _owner = owner, _routine = routine, _name = name };
+			Coroutine co = new Coroutine { _owner = owner };
 			co._stack.Push(routine);
 			_coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in _coroutines)
-				if (co._owner == (object)owner && (routine == null || co._routine == routine) && (name == null || co._name == name))
+				if (co._owner == (object)owner)
 					co._done = true;
 		}
 

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine: GameObject (components, activity, messages, Find).
+// Stand-in for the Unity engine: GameObject (components, activity).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> _components = new List<Component>();
@@ -15,9 +12,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object", false) { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false) { foreach (Type t in components) AddComponent(t); }
 		internal GameObject(string name, bool template, bool rect = false)
 		{
 			this.name = name;
@@ -46,8 +41,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
 				if (type == typeof(RectTransform) && !(_transform is RectTransform)) _transform.BecomeRect();
@@ -112,46 +106,5 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 		static T[] Cast<T>(Component[] a) { return Array.ConvertAll(a, c => (T)(object)c); }
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!activeInHierarchy) return;
-			bool any = false;
-			foreach (Component c in _components.ToArray())
-				if (c is MonoBehaviour && !c._destroyed) any |= EngineHost.CallMessage(c, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			foreach (Component c in GetComponentsInChildren(typeof(MonoBehaviour), false))
-				EngineHost.CallMessage(c, methodName, parameter);
-		}
-
-		public static GameObject Find(string name)
-		{
-			if (name.Contains("/")) return EngineHost.Find(name.TrimStart('/'));
-			foreach (GameObject root in EngineHost._roots.ToArray())
-			{
-				GameObject g = FindIn(root, name);
-				if (g != null) return g;
-			}
-			return null;
-		}
-		static GameObject FindIn(GameObject go, string name)
-		{
-			if (!go.activeInHierarchy) return null;
-			if (go.name == name) return go;
-			foreach (Transform ch in go._transform._children.ToArray())
-			{
-				GameObject g = FindIn(ch._go, name);
-				if (g != null) return g;
-			}
-			return null;
-		}
 	}
 }

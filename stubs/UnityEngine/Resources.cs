@@ -65,7 +65,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Builds an inactive-in-scene, inert GameObject tree from the prefab data (CONTRACT section 4).
+	// Builds an inactive-in-scene, inert GameObject tree from the prefab data.
 	internal static class PrefabLoader
 	{
 		static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
@@ -187,10 +187,8 @@ namespace UnityEngine
 			if (type.IsPrimitive) return System.Convert.ChangeType(v.GetDouble(), type);
 			if (type == typeof(Vector2)) return new Vector2(F(v, 0, 0), F(v, 1, 0));
 			if (type == typeof(Vector3)) return new Vector3(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0));
-			if (type == typeof(Vector4)) return new Vector4(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 0));
 			if (type == typeof(Quaternion)) return Quaternion.Euler(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0));
 			if (type == typeof(Color)) return new Color(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 1));
-			if (type == typeof(Color32)) return new Color32((byte)F(v, 0, 0), (byte)F(v, 1, 0), (byte)F(v, 2, 0), (byte)F(v, 3, 255));
 			if (type == typeof(Rect)) return new Rect(F(v, 0, 0), F(v, 1, 0), F(v, 2, 0), F(v, 3, 0));
 			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
 			{

@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine: Transform and RectTransform (hierarchy and local/world placement, no rendering).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform _parent;
 		internal List<Transform> _children = new List<Transform>();
@@ -18,7 +17,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while ((object)t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
-		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string path)
 		{

@@ -39,7 +39,7 @@ public class MenuTests : Play
 		startMenu();
 		UnitsSender sender = find("UnitsSender").GetComponent<UnitsSender>();
 		GameObject sent = null;
-		foreach (GameObject prefab in sender.units) sent = sent ?? GameObject.Find(prefab.name);
+		foreach (GameObject prefab in sender.units) sent = sent ?? find(prefab.name);
 		AUnit first = sent.GetComponent<AUnit>();
 		Assert.False(first.enabled);
 		Assert.Null(first.GetComponent<AAI>());

@@ -7,16 +7,16 @@ namespace UnityEngine.EventSystems
 {
 	public class BaseEventData { }
 
-	public enum EventTriggerType { PointerClick = 4, BeginDrag = 13 }
+	public enum EventTriggerType { BeginDrag = 13 }
 
-	public class EventTrigger : MonoBehaviour, IPointerClickHandler, IBeginDragHandler
+	public class EventTrigger : MonoBehaviour, IBeginDragHandler
 	{
 		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 
 		[Serializable]
 		public class Entry
 		{
-			public EventTriggerType eventID = EventTriggerType.PointerClick;
+			public EventTriggerType eventID = EventTriggerType.BeginDrag;
 			public TriggerEvent callback = new TriggerEvent();
 		}
 
@@ -27,7 +27,6 @@ namespace UnityEngine.EventSystems
 			foreach (Entry t in triggers) if (t.eventID == id) t.callback.Invoke(e);
 		}
 
-		public void OnPointerClick(PointerEventData e) { fire(EventTriggerType.PointerClick, e); }
 		public void OnBeginDrag(PointerEventData e) { fire(EventTriggerType.BeginDrag, e); }
 	}
 }

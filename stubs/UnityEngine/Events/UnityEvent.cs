@@ -1,13 +1,10 @@
-// Stand-in for the Unity engine: UnityEvent, UnityEvent<T> and UnityAction (persistent calls as the inspector holds them).
+// Stand-in for the Unity engine: UnityEvent and UnityEvent<T> (persistent calls as the inspector holds them).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	// One inspector entry: a method on a target object, with an optional fixed argument.
 	[Serializable]
 	public class PersistentCall
@@ -45,24 +42,12 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction> _calls = new List<UnityAction>();
-		public void AddListener(UnityAction call) { _calls.Add(call); }
-		public void Invoke()
-		{
-			InvokePersistent(null);
-			foreach (UnityAction a in _calls.ToArray()) a();
-		}
+		public void Invoke() { InvokePersistent(null); }
 	}
 
 	[Serializable]
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-		public void Invoke(T0 arg0)
-		{
-			InvokePersistent(new object[] { arg0 });
-			foreach (UnityAction<T0> a in _calls.ToArray()) a(arg0);
-		}
+		public void Invoke(T0 arg0) { InvokePersistent(new object[] { arg0 }); }
 	}
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
 			_left -= Time.deltaTime * speed;
 			if (_left > 1e-4f) return;
 			_left = -1f;
-			SendMessage(clipEvent, SendMessageOptions.DontRequireReceiver);
+			foreach (MonoBehaviour m in GetComponents<MonoBehaviour>()) EngineHost.CallMessage(m, clipEvent, null);
 		}
 	}
 }
