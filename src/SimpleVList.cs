@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Vertical list of item renders: one direct child per dataProvider entry, in order, made from the
-/// itemRender prefab. Children are reused on every set; extra ones are hidden. Children holding a
+/// itemRender prefab. Every set puts fresh children in place of the old ones. Children holding a
 /// KeepRenderSibling are not items and stay first (keepInFirst) or last among the siblings.
 /// </summary>
 public class SimpleVList : MonoBehaviour
@@ -17,27 +17,25 @@ public class SimpleVList : MonoBehaviour
 		set
 		{
 			_dataProvider = value;
-			List<ARender> renders = getRenders();
+			// The old renders leave the list at once (Destroy would wait for the frame end), so
+			// GetChild(i) and GetComponentsInChildren see only the current items.
+			foreach (ARender old in getRenders())
+			{
+				old.gameObject.SetActive(false);
+				old.transform.SetParent(null, false);
+				Destroy(old.gameObject);
+			}
+			// Fresh renders on every set, so each one's Start runs with its own data.
 			int len = value == null ? 0 : value.Count;
 			for (int i = 0; i < len; i++)
 			{
-				if (i >= renders.Count)
-				{
-					GameObject go = Instantiate<GameObject>(itemRender);
-					go.transform.SetParent(transform, false);
-					renders.Add(go.GetComponent<ARender>());
-				}
-				ARender render = renders[i];
+				GameObject go = Instantiate<GameObject>(itemRender);
+				go.transform.SetParent(transform, false);
 				// Activated before data is set, so the render's Awake has found its children.
-				render.gameObject.SetActive(true);
+				go.SetActive(true);
+				ARender render = go.GetComponent<ARender>();
 				render.renderOrder = i;
 				render.data = value[i];
-			}
-			// Hidden at once (Destroy would wait for the frame end), so GetChild(i) and
-			// GetComponentsInChildren see only the current items.
-			for (int i = len; i < renders.Count; i++)
-			{
-				renders[i].gameObject.SetActive(false);
 			}
 			KeepRenderSibling[] keeps = GetComponentsInChildren<KeepRenderSibling>();
 			for (int i = 0; i < keeps.Length; i++)

@@ -19,8 +19,6 @@ public class SkillRender : ARender
 		base.refreshView ();
 		SkillVO vo = data as SkillVO;
 		iconImage.sprite = vo.icon;
-		// The bar's slots are reused while skills are chosen, so each new skill starts its own cooldown.
-		initCD ();
 	}
 	void Awake(){
 		cdImage = transform.Find ("cd").GetComponent<Image> ();
@@ -32,7 +30,7 @@ public class SkillRender : ARender
 	/// Starts a fresh cooldown, then jumps it to half the skill's cd (the full cd in the editor),
 	/// so the slot is ready sooner or at once.
 	/// </summary>
-	void initCD(){
+	void Start(){
 		startCD ();
 		SkillVO vo = data as SkillVO;
 		time = vo.cd / 2f;
