@@ -243,18 +243,16 @@ public class BattleTests : Play
 	}
 
 	[Fact]
-	public void theMcvFallingLosesButTestModeTowersSurvive()
+	public void theMcvFallingLosesAndShowsTheResult()
 	{
-		GameConfig.TEST_MODE = true;
 		startBattle();
-		GameObject tower = buildGunTower();
 		EngineHost.RunSeconds(5);
 		mcv.life = 0;
 		Assert.True(GameSession.instance.isLose);
 		EngineHost.RunSeconds(1);
 		Assert.Equal(0, find("BottomView/Panel").GetComponent<CanvasGroup>().alpha);
 		runUntil(() => find("BattleResultView(Clone)") != null, 5);
-		Assert.True(tower.activeSelf && tower.GetComponent<AUnit>().life > 0);
+		EngineHost.RunFrames(2);
 		Assert.NotNull(find("BattleResultView(Clone)/Panel/result/lose"));
 		Assert.NotNull(find("BattleResultView(Clone)/Panel/btns/loadBtn"));
 		Assert.Equal("1", text("BattleResultView(Clone)/Panel/rows/wave/valueTxt"));

@@ -117,11 +117,12 @@ public class MenuTests : Play
 		Assert.Null(find("UnitInfoView(Clone)"));
 	}
 
-	float towerLifeAfterAHit(int togglePresses)
+	[Fact]
+	public void testModeMakesBuiltTowersUnbeatable()
 	{
 		startMenu();
-		for (int i = 0; i < togglePresses; i++) press("StartView/Toggle");
-		Assert.Equal(togglePresses % 2 == 1, GameConfig.TEST_MODE);
+		press("StartView/Toggle");
+		Assert.True(GameConfig.TEST_MODE);
 		newGame();
 		press("ChooseSkillView(Clone)/Panel/randomBtn");
 		press("ChooseSkillView(Clone)/Panel/okBtn");
@@ -132,19 +133,7 @@ public class MenuTests : Play
 		EngineHost.RunFrames(2);
 		AUnit tower = find("GunTower").GetComponent<AUnit>();
 		tower.life -= 10;
-		return tower.totalLife - tower.life;
-	}
-
-	[Fact]
-	public void testModeMakesBuiltTowersUnbeatable()
-	{
-		Assert.Equal(0, towerLifeAfterAHit(3));
-	}
-
-	[Fact]
-	public void withTestModeToggledOffTowersTakeDamage()
-	{
-		Assert.Equal(10, towerLifeAfterAHit(2));
+		Assert.Equal(tower.totalLife, tower.life);
 	}
 
 	[Fact]

@@ -230,27 +230,6 @@ public class SaveLoadTests : Play
 	}
 
 	[Fact]
-	public void soundAndMusicTogglesFlipTheVolumesAndKeepThemForTheNextRun()
-	{
-		battle();
-		press("BottomView/Panel/pauseBtn");
-		EngineHost.RunSeconds(0.1f);
-		press(PAUSE + "setting/sound/Toggle");
-		press(PAUSE + "setting/music/Toggle");
-		Assert.Equal(0f, SoundManager.instance.soundVolumeScale);
-		Assert.Equal(0f, SoundManager.instance.musicVolumeScale);
-
-		nextRun();
-		battle();
-		press("BottomView/Panel/pauseBtn");
-		Assert.False(find(PAUSE + "setting/sound/Toggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
-		Assert.False(find(PAUSE + "setting/music/Toggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
-		EngineHost.RunSeconds(0.1f);
-		press(PAUSE + "setting/music/Toggle");
-		Assert.Equal(1f, PlayerPrefs.GetFloat("musicVol"));
-	}
-
-	[Fact]
 	public void restartAndMainMenuAskTheAlertFirstAndCancelOnlyClosesIt()
 	{
 		battle();

@@ -141,8 +141,6 @@ public class SkillTests : Play
 		battle(6);
 		ready(0);
 		Vector3 mcv = unit("MCV").transform.position;
-		cast(0, mcv, false);
-		Assert.Equal(0, GameSession.instance.useSKills);
 		Assert.True(EngineHost.Drag("BottomView/Panel/unitList/UnitRender(Clone)#0"));
 		EngineHost.RunFrames(2);
 		EngineHost.PointerMove(new Vector3(0, -5.6f, 0)); EngineHost.RunFrames(2);

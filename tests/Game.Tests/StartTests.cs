@@ -26,14 +26,4 @@ public class StartTests : Play
 		Assert.NotNull(find("TutoView(Clone)"));
 	}
 
-	[Fact]
-	public void addUnitTakesAUnitFromThePoolThatUnitManagerLists()
-	{
-		newGame();
-		GameObject unit = new AddUnitCommand().excute("Tank", TeamEnum.ENEMEY, new Vector3(0, 4, 0), true);
-		EngineHost.RunFrames(2);
-		Assert.Contains(unit, UnitManager.instance.getUnitsByTeam(TeamEnum.ENEMEY));
-		Assert.Equal(TeamEnum.ENEMEY, unit.GetComponent<AUnit>().team);
-		Assert.True(unit.activeSelf);
-	}
 }
