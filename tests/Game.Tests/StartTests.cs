@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -25,5 +24,4 @@ public class StartTests : Play
 		// A first play shows the tutorial before the skill chooser.
 		Assert.NotNull(find("TutoView(Clone)"));
 	}
-
 }
