@@ -29,7 +29,7 @@ public class AAI : MonoBehaviour
 
     /// <summary>
     /// Waiting two frames lets every AAI on this object run Start first. The first one to reach the
-    /// check destroys the others, so only one AI remains.
+    /// check disables and destroys the others, so their own checks pass over and only one AI remains.
     /// </summary>
     IEnumerator checkHasMoreAI()
     {
@@ -43,6 +43,7 @@ public class AAI : MonoBehaviour
             {
                 if (ais[i] != this)
                 {
+                    ais[i].enabled = false;
                     Destroy(ais[i]);
                 }
             }

@@ -122,6 +122,10 @@ public class AirObject : ImmovableObject {
 
 	private void onMoveDone ()
 	{
+		// A turn longer than the flight is finished, so the unit faces the way it flew.
+		if (_rotateTween != null) {
+			_rotateTween.Kill (true);
+		}
 		// The tween is cleared first so isMoving is false and handlers can start a new moveTo.
 		removeMoveTween ();
 		Node node = pathFinder.GetNodeByPos (transform.position);

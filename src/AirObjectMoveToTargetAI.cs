@@ -28,13 +28,21 @@ class AirObjectMoveToTargetAI : AirObjectMoveToTargetPosAI
     {
         base.OnDestroy();
 
-        weapon.firstTarget = null;
+        if (weapon != null)
+        {
+            weapon.firstTarget = null;
+        }
     }
 
     Node _lastNode;
     protected override void checkTarget()
     {
         base.checkTarget();
+        // The base may already have handed over to an attack AI.
+        if (_destroyed)
+        {
+            return;
+        }
 
         // Destroy is deferred until the end of the frame, so the rest of this method still runs.
         if (!weapon.canAttackTarget(target))

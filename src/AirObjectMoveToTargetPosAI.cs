@@ -12,6 +12,7 @@ public class AirObjectMoveToTargetPosAI : AAI
     public bool doNothingWhenMoveDone = false;
     protected AirObject airObject;
 	private Coroutine _goonCor;
+	protected bool _destroyed;
     protected override void Start()
     {
         base.Start();
@@ -101,6 +102,7 @@ public class AirObjectMoveToTargetPosAI : AAI
             
             gameObject.AddComponent<AirObjectAttackAI>();
 			Destroy(this);
+			_destroyed = true;
 		}
 	}
 

@@ -181,6 +181,11 @@ public class Bolt : ABullet
                 posArr.Add(p);
                 lastOrgPos = p;
             }
+            // A bolt that used up its 20 segments still ends on the target.
+            if (posArr[posArr.Count - 1] != endPos)
+            {
+                posArr.Add(endPos);
+            }
             _lineRender.SetVertexCount(posArr.Count);
 			_lineRender.SetPositions(posArr.ToArray());
 

@@ -38,7 +38,9 @@ public class BulletWithCurve : ABullet
 	protected override void process ()
 	{
 		// delayRecycle hides the sprite, so a pooled bullet must show it again.
-		sprite.enabled = true;
+		if (sprite != null) {
+			sprite.enabled = true;
+		}
 		setSortingLayer();
 		if (!isCurve) {
             doLinerMove();

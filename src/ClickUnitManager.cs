@@ -97,7 +97,10 @@ class ClickUnitManager:DragUnitManager
 
 	protected override void removeInstance ()
 	{
-		instance = null;
+		if (instance == this)
+		{
+			instance = null;
+		}
 		Debug.Log("remove clickUnitManager");
 	}
 

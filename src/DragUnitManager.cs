@@ -214,7 +214,11 @@ public class DragUnitManager:MonoBehaviour
 
 	protected virtual void removeInstance()
 	{
-		instance = null;
+		// A newer session may already have taken the static.
+		if (instance == this)
+		{
+			instance = null;
+		}
 		Debug.Log("remove DragUnitManager");
 	}
 

@@ -33,13 +33,18 @@ public class GameStatus : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fires once all waves are sent, and it unsubscribes itself so the win is handled only once.
+	/// Fires once all waves are sent, and it unsubscribes both end handlers so the battle ends only
+	/// once.
 	/// </summary>
 	private void onWin()
 	{
 		if (EnemeyWaveManager.instance != null)
 		{
 			EnemeyWaveManager.instance.onAllWaveSent -= onWin;
+		}
+		if (mcv != null)
+		{
+			mcv.onKillHandler -= onMCVDown;
 		}
 		Debug.LogWarning("WIN");
 		destroyManagers();
@@ -50,13 +55,17 @@ public class GameStatus : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Losing the MCV is the loss condition; the managers are destroyed first so the player can no
-	/// longer drag or click units and skills.
+	/// Losing the MCV is the loss condition, so the win handler is unsubscribed too; the managers are
+	/// destroyed first so the player can no longer drag or click units and skills.
 	/// </summary>
 	private void onMCVDown()
 	{
 		Debug.LogWarning("MCV DOWN!");
 		mcv.onKillHandler -= onMCVDown;
+		if (EnemeyWaveManager.instance != null)
+		{
+			EnemeyWaveManager.instance.onAllWaveSent -= onWin;
+		}
 		GameSession.instance.isLose = true;
 		destroyManagers();
 		StartCoroutine(destroyAllFriendUnits());

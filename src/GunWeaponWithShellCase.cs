@@ -12,6 +12,11 @@ public class GunWeaponWithShellCase : GunWeapon {
 	protected override void createBullet (int dex)
 	{
 		base.createBullet(dex);
+		// No round fired, no case ejected.
+		if(!canFireWhenMoving && moveObj.isMoving)
+		{
+			return;
+		}
 		GameObject obj = ObjectPool.instance.getObject(shellName);
 
 		obj.SetActive(true);

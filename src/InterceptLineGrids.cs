@@ -77,7 +77,7 @@ public class InterceptLineGrids
             {
                 // second cell crossed
                 var y_ad = Mathf.FloorToInt(y) + y_step;
-                if (y_ad > Mathf.Max((int)y0, (int)y1))
+                if (y_ad >= Mathf.Min((int)y0, (int)y1) && y_ad <= Mathf.Max((int)y0, (int)y1))
                 {
                     if (!switched)
                     {

@@ -27,6 +27,8 @@ public class MapSize : MonoBehaviour
 		// Set in Start because Pathfinder2D may not be ready in Awake; it moves the lower bound by
 		// 1.65 tiles.
 		offset = -Pathfinder2D.Instance.Tilesize * 1.65f;
+		// Awake placed the camera with the default offset.
+		onTweenUpdate ();
 	}
 
 	private void resetSize ()

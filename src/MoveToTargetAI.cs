@@ -26,12 +26,16 @@ class MoveToTargetAI : MoveToTargetPosAI {
     /// </summary>
     protected override void OnDestroy() {
         base.OnDestroy();
-        weapon.firstTarget = null;
+        if (weapon != null) {
+            weapon.firstTarget = null;
+        }
     }
 
     override protected void onReachNextPos(Vector3 pos){
         if (weapon == null) { return; }
         base.onReachNextPos(pos);
+        // The base may already have handed over to an attack AI.
+        if (_destroyed) { return; }
         // A target that can no longer be attacked ends the chase, and the unit falls back to
         // alert.
         if (!weapon.canAttackTarget(target)) {

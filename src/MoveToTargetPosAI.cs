@@ -90,11 +90,11 @@ public class MoveToTargetPosAI : AAI {
     IEnumerator goon() {
         // Waits 0.1s before the first enemy check and path request.
         yield return new WaitForSeconds(0.1f);
-        if (stopWhenMeetEnemey) {
+        if (stopWhenMeetEnemey && weapon != null) {
             weapon.checkTargetNow();
         }
         // An enemy already in range skips pathing; the unit finishes its current step and attacks.
-        if (stopWhenMeetEnemey && weapon.targetInRange != null) {
+        if (stopWhenMeetEnemey && weapon != null && weapon.targetInRange != null) {
             moveObj.stopMoveWhenReachNextPos();
             gameObject.AddComponent<MoveableObjectAttackAI>();
             UnityEngine.Object.Destroy(this);
@@ -163,7 +163,7 @@ public class MoveToTargetPosAI : AAI {
         }
     }
 
-    private bool _destroyed = false;
+    protected bool _destroyed = false;
     /// <summary>
     /// Kills both tweens so their callbacks do not run on a destroyed component.
     /// </summary>
@@ -247,9 +247,9 @@ public class MoveToTargetPosAI : AAI {
         if (_rotateTween != null) {
             _rotateTween.Kill();
         }
-        float delAngle = getDeltaAngle(transform.localRotation.eulerAngles, Vector3.zero);
-        // The angle is read from the unit's rotation, not the weapon's. Turning back takes twice
-        // the aiming speed, so 90 degrees with rotate360Time 2 takes 1s.
+        float delAngle = getDeltaAngle(weapon.transform.localRotation.eulerAngles, Vector3.zero);
+        // The angle is read from the weapon's rotation. Turning back takes twice the aiming speed,
+        // so 90 degrees with rotate360Time 2 takes 1s.
         float time = (weapon.rotate360Time * delAngle) / 360 * 2;
 
         _rotateTween = weapon.gameObject.transform.DOLocalRotate(Vector3.zero, time).OnComplete(() => {

@@ -64,6 +64,7 @@ public class Repairing : MonoBehaviour {
     }
     if(reparingHint != null && ObjectPool.instance != null) {
       ObjectPool.instance.recycleObject(reparingHint, true);
+      reparingHint = null;
     }
   }
 }

@@ -11,9 +11,9 @@ public class RespondUserActionCommand {
     bool isMove =  self.GetComponentInChildren<ImmovableObject>().isMoveObject;
     AWeapon weapon = self.GetComponentInChildren<AWeapon>();
     if(node != null) {
-      // With a node and no attackable target, the unit moves there instead. Ground units switch AI
+      // With a node and no attackable target (or no weapon), the unit moves there instead. Ground units switch AI
       // only when they already have one.
-      if(target == null || !weapon.canAttackTarget(target)) {
+      if(target == null || weapon == null || !weapon.canAttackTarget(target)) {
         if(self.GetComponentInChildren<MoveAbleObject>() != null) {
           if(self.GetComponent<AAI>() != null) {
             Object.Destroy(self.GetComponent<AAI>());

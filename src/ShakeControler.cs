@@ -12,8 +12,8 @@ public class ShakeControler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shakes are skipped while the player holds a touch, and a running shake is ended first so
-	/// only one runs.
+	/// Shakes are skipped while the player holds a touch, and a running shake is ended first, with
+	/// the camera put back, so only one runs.
 	/// </summary>
 	public static void create()
 	{
@@ -37,7 +37,7 @@ public class ShakeControler : MonoBehaviour
 
 	public void forceEnd()
 	{
-		_tween.Kill();
+		_tween.Kill(true);
 		Destroy(this);
 	}
 

@@ -233,19 +233,19 @@ public class SoundManager : MonoBehaviour
             //fade in
             musicAudioSource.Pause();
 
+            // With music muted the clip stays assigned but is not started, so setting the volume
+            // later can start it.
+            if (musicVolumeScale > 0)
+            {
+                musicAudioSource.Play();
+            }
+
             int step = 0;
             while (step <= fadeFrame)
             {
                 musicAudioSource.volume = Mathf.Lerp(0, musicVolumeScale, step * 1f / fadeFrame);
                 yield return new WaitForSeconds(0.03f);
                 step++;
-            }
-
-            // With music muted the clip stays assigned but is not started, so setting the volume
-            // later can start it.
-            if (musicVolumeScale > 0)
-            {
-                musicAudioSource.Play();
             }
 
         }

@@ -15,9 +15,8 @@ public class TankAniControl : AAniControl
 
     public override void onStartMove()
     {
-        // Multiplying by timeScale keeps the body animation in step with game speed when movement
-        // starts.
-        bodyAni.speed = 1 * Time.timeScale;
+        // The Animator already runs in game time, so the body animation keeps step with game speed.
+        bodyAni.speed = 1;
     }
 	
     public override void onStopMove()

@@ -336,6 +336,9 @@ public class UnitControlView : MonoBehaviour
 		if (MouseManager.instance != null) {
 			MouseManager.instance.onDragMapHandler -= onDragMap;
 		}
-		instance = null;
+		// A newer view may already have taken the static.
+		if (instance == this) {
+			instance = null;
+		}
 	}
 }

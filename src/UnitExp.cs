@@ -191,12 +191,13 @@ public class UnitExp : MonoBehaviour
     }
 
     /// <summary>
-    /// Called before Start, the level is only stored and applied later by init.
+    /// Called before Start, or while the unit is disabled, the level is only stored and applied
+    /// later by init.
     /// </summary>
     public void forceSetLevel(int lv, bool showLevelUp = true)
     {
         _showLevelUp = showLevelUp;
-        if (!_started)
+        if (!_started || !isActiveAndEnabled)
         {
             forceLevel = lv;
             return;

@@ -19,10 +19,10 @@ public class UnitsSender : MonoBehaviour
 	void Start () {
 		camH = Camera.main.orthographicSize * 2;
 		camW = camH * Camera.main.aspect;
-		// Resizes the view so the visible width becomes 7.2 units; camW still holds the pre-resize
-		// width and sets the spawn range.
+		// Resizes the view so the visible width becomes 7.2 units, which then sets the spawn range.
 		float orth = Camera.main.orthographicSize*7.2f/camW;
 		Camera.main.orthographicSize = orth;
+		camW = 7.2f;
 
 		// Half a unit beyond the top and bottom edges, so units enter and leave off-screen.
 		startPosY = orth + 0.5f;

@@ -7,6 +7,7 @@ public class ZoomControler : MonoBehaviour {
   public Camera cam;
   public float maxOrthographicSize = 0;
   private float _baseSize;
+  private float _baseFov;
   public float min = 0.5f;
   public float max = 2.0f;
 
@@ -20,8 +21,10 @@ public class ZoomControler : MonoBehaviour {
     }
     if(cam.orthographic) {
       // The base size is read once here, and getZoomRatio and the clamp both rely on it. A camera
-      // that starts in perspective leaves it at zero.
+      // that starts in perspective leaves it at zero and keeps its field of view instead.
       _baseSize = cam.orthographicSize;
+    } else {
+      _baseFov = cam.fieldOfView;
     }
   }
 
@@ -66,8 +69,8 @@ public class ZoomControler : MonoBehaviour {
         }
       } else {
         cam.fieldOfView += deltaMagnitudeDiff * perspectiveZoomSpeed;
-        // In perspective mode min and max are used as raw field of view angles, not as ratios.
-        cam.fieldOfView = Mathf.Clamp(cam.fieldOfView, min, max);
+        // In perspective mode min and max are ratios of the starting field of view.
+        cam.fieldOfView = Mathf.Clamp(cam.fieldOfView, min * _baseFov, max * _baseFov);
       }
     }
   }

@@ -169,6 +169,40 @@ public class BattleTests : Play
 	}
 
 	[Fact]
+	public void twoAisPutOnAUnitTogetherLeaveOne()
+	{
+		newGame();
+		GameObject tank = new AddUnitCommand().excute("Tank", TeamEnum.ENEMEY, new Vector3(0, 2, 0), true);
+		tank.AddComponent<MoveableObjectAlertAI>();
+		EngineHost.RunFrames(5);
+		Assert.Single(tank.GetComponents<AAI>());
+	}
+
+	[Fact]
+	public void aTankWhoseChasedTargetFallsTakesOnlyTheAttackAi()
+	{
+		newGame();
+		GameObject tank = new AddUnitCommand().excute("Tank", TeamEnum.FRIEND, new Vector3(0, -4, 0), true);
+		GameObject target = unit("Walker", TeamEnum.ENEMEY, 0, 4);
+		unit("Walker", TeamEnum.ENEMEY, 1.6f, -2);
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(new RespondUserActionCommand().excute(tank, target, Pathfinder2D.Instance.GetNodeByPos(target.transform.position)));
+		EngineHost.RunSeconds(1);
+		target.GetComponent<AUnit>().life = 0;
+		for (int i = 0; i < 600 && tank.GetComponent<MoveToTargetAI>() != null; i++) EngineHost.RunFrames(1);
+		AAI[] ais = tank.GetComponents<AAI>();
+		Assert.Single(ais);
+		Assert.IsType<MoveableObjectAttackAI>(ais[0]);
+	}
+
+	[Fact]
+	public void aSightLineTouchesBothCellsOfAColumnItCrossesARowIn()
+	{
+		Assert.Contains(new Vector2(1, 1), InterceptLineGrids.determineTouchedTiles(new Vector2(0, 0), new Vector2(3, 2)));
+		Assert.Contains(new Vector2(1, 0), InterceptLineGrids.determineTouchedTiles(new Vector2(0, 2), new Vector2(3, 0)));
+	}
+
+	[Fact]
 	public void aShockMissileStunsForTwoSecondsAndUndoesItself()
 	{
 		newGame();
@@ -231,10 +265,15 @@ public class BattleTests : Play
 		mcv.unbeatable = true;
 		runUntil(() => sent > 0, 200);
 		Assert.True(GameSession.instance.isWin);
+		// The MCV falling after the win ends nothing more.
+		mcv.unbeatable = false;
+		mcv.life = 0;
+		Assert.False(GameSession.instance.isLose);
 		EngineHost.RunSeconds(2.5f);
 		Assert.Equal(1, sent);
 		Assert.Null(NextWaveView.instance);
 		Assert.NotNull(find("BattleResultView(Clone)/Panel/result/win"));
+		Assert.Null(find("BattleResultView(Clone)#1"));
 		Assert.Null(find("BattleResultView(Clone)/Panel/btns/loadBtn"));
 		Assert.Equal("80", text("BattleResultView(Clone)/Panel/rows/wave/valueTxt"));
 		Assert.StartsWith("00:03:", text("BattleResultView(Clone)/Panel/rows/time/valueTxt"));
