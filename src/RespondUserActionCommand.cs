@@ -11,8 +11,8 @@ public class RespondUserActionCommand {
     bool isMove =  self.GetComponentInChildren<ImmovableObject>().isMoveObject;
     AWeapon weapon = self.GetComponentInChildren<AWeapon>();
     if(node != null) {
-      // With a node and no attackable target (or no weapon), the unit moves there instead. Ground units switch AI
-      // only when they already have one.
+      // With a node and no attackable target, or no weapon, the unit moves there instead. Ground
+      // units switch AI only when they already have one.
       if(target == null || weapon == null || !weapon.canAttackTarget(target)) {
         if(self.GetComponentInChildren<MoveAbleObject>() != null) {
           if(self.GetComponent<AAI>() != null) {
