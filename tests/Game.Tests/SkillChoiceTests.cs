@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>New game, the tutorial, choosing skills and the start of the battle (issue 5).</summary>
+/// <summary>New game, the tutorial, choosing skills and the start of the battle.</summary>
 public class SkillChoiceTests : Play
 {
 	const string V = "ChooseSkillView(Clone)/Panel/";
