@@ -59,14 +59,14 @@ public class AAI : MonoBehaviour
     protected Vector3 get2DDirection(Vector3 startPos, Vector3 endPos)
     {
         Vector3 delta = endPos - startPos;
-        float angle = Mathf.Atan2(delta.y, delta.x);
-        float angle2 = angle * Mathf.Rad2Deg;
-        if (angle2 < 0)
+        float radian = Mathf.Atan2(delta.y, delta.x);
+        float angleDeg = radian * Mathf.Rad2Deg;
+        if (angleDeg < 0)
         {
-            angle2 += 360;
+            angleDeg += 360;
         }
 
-        return new Vector3(0, 0, angle2);
+        return new Vector3(0, 0, angleDeg);
     }
 
     /// <summary>

@@ -63,13 +63,13 @@ public class ABullet : MonoBehaviour
         }
 
         if (owner != null) {
-            var com0 = owner.GetComponent<AUnit>();
-            if (com0 != null) {
-                ownerInsDex = com0.insDex;
+            var ownerUnit = owner.GetComponent<AUnit>();
+            if (ownerUnit != null) {
+                ownerInsDex = ownerUnit.insDex;
             }
-            var com = owner.GetComponent<UnitExp>();
-            if (com != null) {
-                ownerStar = com.level;
+            var ownerExp = owner.GetComponent<UnitExp>();
+            if (ownerExp != null) {
+                ownerStar = ownerExp.level;
             }
         }
 
@@ -158,7 +158,7 @@ public class ABullet : MonoBehaviour
     protected float counterDamage {
         get {
             if (target == null) {
-                return realDamage * 1f;
+                return realDamage;
             }
             var unit = target.GetComponent<AUnit>();
             return UnitCounters.getDamageRatio(attackType, unit.armorType) * realDamage * damageRatio;

@@ -68,12 +68,10 @@ public class AUnit : MonoBehaviour {
                 // The handler can replace the value that is applied.
                 onPreLifeChangeHandler(_life, value, out trueLife);
             }
-            var newLife = trueLife;
-
             if (onLifeChangeHandler != null) {
-                onLifeChangeHandler(_life, newLife);
+                onLifeChangeHandler(_life, trueLife);
             }
-            _life = newLife;
+            _life = trueLife;
             // Life is clamped to 0..realTotalLife, and reaching 0 calls onDie.
             if (_life <= 0) {
                 _life = 0;
@@ -121,7 +119,7 @@ public class AUnit : MonoBehaviour {
         if (onKillHandler != null) {
             onKillHandler();
         } 
-        new RemoveUnitCommand().excute(this.gameObject, true);
+        new RemoveUnitCommand().excute(gameObject, true);
         if (onAfterKillHandler != null) {
             onAfterKillHandler();
         }
@@ -136,7 +134,7 @@ public class AUnit : MonoBehaviour {
     IEnumerator Start(){
         // Only in the editor, a unit placed in the scene registers itself one frame after Start
         // and snaps to the pathfinder's z.
-        if (UnityEngine.Application.isEditor) {
+        if (Application.isEditor) {
             if (UnitManager.instance.getAllUnits().IndexOf(gameObject) == -1) {
                 yield return null;
                 UnitManager.instance.registerUnit(gameObject);

@@ -121,8 +121,7 @@ public class AWeapon : MonoBehaviour {
 			List<GameObject> units = UnitManager.instance.getEnemeyUnits (self.team);
 			// Find returns the first match in the manager's list order, not the nearest one, and
 			// null if none matches.
-			GameObject t_enemy = units.Find (p => {return canAttackTarget(p) && isTargetInRange (p);});//找到射程内的敌人
-			_targetInRange = t_enemy;
+			_targetInRange = units.Find (p => {return canAttackTarget(p) && isTargetInRange (p);});//找到射程内的敌人
 		}
 	}
 
@@ -136,7 +135,7 @@ public class AWeapon : MonoBehaviour {
 			return false;
 		}
 		// Compares squared values to avoid a square root. A realRange of 5 is compared against 25.
-		float nsqrDis = getNearestSqrtDis (target, ownPos);
+		float nsqrDis = getNearestSqrDis (target, ownPos);
 		if (nsqrDis > realRange * realRange) {
 			return false;
 		}
@@ -172,15 +171,15 @@ public class AWeapon : MonoBehaviour {
 	/// Returns a squared distance with z flattened. A multi-tile target is measured to its nearest
 	/// occupied node rather than its pivot. The target must have an ImmovableObject.
 	/// </summary>
-	public float getNearestSqrtDis (GameObject target, Vector3 ownPos)
+	public float getNearestSqrDis (GameObject target, Vector3 ownPos)
 	{
 		List<Node> nodes = target.GetComponent<ImmovableObject> ().occupiedNodes;
-		float sqrtDis = 0;
+		float sqrDis = 0;
 		Vector3 start = ownPos;
 		Vector3 destPos = target.transform.position;
 		destPos.z = start.z;
 		if (nodes.Count <= 1) {
-			sqrtDis = Vector3.SqrMagnitude (start - destPos);
+			sqrDis = Vector3.SqrMagnitude (start - destPos);
 		} else {
 			float min = float.MaxValue;
 			int length = nodes.Count;
@@ -193,9 +192,9 @@ public class AWeapon : MonoBehaviour {
 					min = t_sqr;
 				}
 			}
-			sqrtDis = min;
+			sqrDis = min;
 		}
-		return sqrtDis;
+		return sqrDis;
 	}
 
 	public float realRange {

@@ -22,12 +22,12 @@ public class AddDamageRatioBuff:ABuff
         duration = 10;
         weapon = GetComponentInChildren<AWeapon>();
 
-        GameObject original = Resources.Load<GameObject>("prefabs/Aimer");
-        this._aimLineRender = Instantiate<GameObject>(original).GetComponent<LineRenderer>();
+        GameObject prefab = Resources.Load<GameObject>("prefabs/Aimer");
+        _aimLineRender = Instantiate<GameObject>(prefab).GetComponent<LineRenderer>();
         _aimLineRender.sortingLayerName = GetComponent<AUnit>().isInAir ? "bulletInAir" : "bullet";
 
-        original = Resources.Load<GameObject>("prefabs/AddDamageEffect");
-        effect = Instantiate<GameObject>(original);
+        prefab = Resources.Load<GameObject>("prefabs/AddDamageEffect");
+        effect = Instantiate<GameObject>(prefab);
         effect.GetComponent<MoveWithTarget>().target = gameObject;
 
         var particleSystemRenderer = (effect.GetComponent<ParticleSystem>().GetComponent<Renderer>() as ParticleSystemRenderer);
@@ -143,8 +143,8 @@ public class AddDamageRatioBuff:ABuff
     protected Vector3 get2DDirection(Vector3 startPos, Vector3 endPos)
     {
         Vector3 dir = endPos - startPos;
-        float tan = Mathf.Atan2(dir.y, dir.x);
-        float angleDeg = tan * Mathf.Rad2Deg;
+        float radian = Mathf.Atan2(dir.y, dir.x);
+        float angleDeg = radian * Mathf.Rad2Deg;
 
         // Atan2 gives -180 to 180 degrees, mapped here to 0 to 360. For example, -90 becomes 270.
         if (angleDeg < 0) {

@@ -12,8 +12,8 @@ class AddLifeBuff : ABuff
     protected override void Start()
     {
         duration = 10;
-        var original = Resources.Load<GameObject>("prefabs/AddLifeEffect");
-        effect = Instantiate<GameObject>(original);
+        var prefab = Resources.Load<GameObject>("prefabs/AddLifeEffect");
+        effect = Instantiate<GameObject>(prefab);
         effect.GetComponent<MoveWithTarget>().target = gameObject;
         var particleSystemRenderer = (effect.GetComponent<ParticleSystem>().GetComponent<Renderer>() as ParticleSystemRenderer);
         particleSystemRenderer.sortingLayerName = GetComponent<AUnit>().isInAir ? "effectInAir" : "effect";

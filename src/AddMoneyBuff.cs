@@ -21,8 +21,8 @@ public class AddMoneyBuff:ABuff
         duration = 8;
         base.Start();
         GetComponent<AUnit>().onAfterKillHandler += onAfterKill;
-        var original = Resources.Load<GameObject>("prefabs/AddMoneyEffect");
-        effect = Instantiate<GameObject>(original);
+        var prefab = Resources.Load<GameObject>("prefabs/AddMoneyEffect");
+        effect = Instantiate<GameObject>(prefab);
         effect.GetComponent<MoveWithTarget>().target = gameObject;
         effect.GetComponent<MoveWithTarget>().offset = offset;
         // The effect pops in over 1 s, fading in from transparent and shrinking from 2.5x to 1x.
@@ -71,9 +71,9 @@ public class AddMoneyBuff:ABuff
     {
         UnitVO unit = UnitConfProxy.instance.getUnitVOByPrefabName(gameObject.name);
         GameSession.instance.money += unit.award;
-        var original = Resources.Load<GameObject>("prefabs/MoneyAddedEffect");
-        GameObject effect = Instantiate<GameObject>(original);
-        effect.transform.position = transform.position;
-        Destroy(effect, 1.6f);
+        var prefab = Resources.Load<GameObject>("prefabs/MoneyAddedEffect");
+        GameObject moneyEffect = Instantiate<GameObject>(prefab);
+        moneyEffect.transform.position = transform.position;
+        Destroy(moneyEffect, 1.6f);
     }
 }

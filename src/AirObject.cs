@@ -81,9 +81,8 @@ public class AirObject : ImmovableObject {
 		moveTo (new Vector3 (node.xCoord, node.yCoord, node.zCoord));
 	}
 
-	public void moveTo (Vector3 p)
+	public void moveTo (Vector3 pos)
 	{
-        Vector3 pos = p;
 		removeMoveTween ();
 		// The node is released for the whole flight and claimed again only on arrival.
 		clearOccupyedNodes ();
@@ -97,10 +96,10 @@ public class AirObject : ImmovableObject {
 		_moveTween.timeScale = 1f / moveTimeRatio;
         if (needRotate) {
             Vector3 newDir = get2DDirection(transform.position, pos);
-            float _OriAngle = getDeltaAngle(transform.localRotation.eulerAngles, newDir);
+            float deltaAngle = getDeltaAngle(transform.localRotation.eulerAngles, newDir);
             // Turn time scales with the smaller angle. With rotate360Time 3, a 90 degree turn
             // takes 0.75 s.
-            float rotateTime = rotate360Time * _OriAngle / 360;
+            float rotateTime = rotate360Time * deltaAngle / 360;
             _rotateTween = transform.DOLocalRotate(newDir, rotateTime);
             _rotateTween.timeScale = 1f / moveTimeRatio;
         }
@@ -110,7 +109,6 @@ public class AirObject : ImmovableObject {
 	}
 	private void onReach ()
 	{
-		Node node = pathFinder.GetNodeByPos (transform.position);
 		onMoveDone ();
 	}
 

@@ -124,10 +124,7 @@ public class AirObjectAlertAI : AAlertAI
         // which may be the centre node itself.
         if (enableNodes.Count == 0)
         {
-            while (true)
-            {
-                return getAEnableNode(surroundNode[Random.Range(0, surroundNode.Count)]);
-            }
+            return getAEnableNode(surroundNode[Random.Range(0, surroundNode.Count)]);
         }
         else
         {

@@ -78,21 +78,18 @@ class AirObjectAttackAI : AttackAI
             return node;
 
 
-        Vector3 pos = transform.position;
         Vector3 targetPos = weapon.targetInRange.transform.position;
 
         // Uses 99% of the squared reach, so a chosen cell is slightly inside the edge. For
         // example, realRange 10 gives 99.
-        float range = weapon.realRange * weapon.realRange * 0.99f;
-        float dis = (pos - targetPos).sqrMagnitude;
+        float sqrRange = weapon.realRange * weapon.realRange * 0.99f;
 
         // Stay put if this unit already occupies the node and it is within reach.
         var index = airObject.occupiedNodes.IndexOf(node);
         if (index != -1)
         {
-            Vector3 p = node.pos;
-            float nearestDis = weapon.getNearestSqrtDis(weapon.targetInRange, p);
-            if (nearestDis <= range)
+            float nearestDis = weapon.getNearestSqrDis(weapon.targetInRange, node.pos);
+            if (nearestDis <= sqrRange)
             {
                 return node;
             }
@@ -105,9 +102,8 @@ class AirObjectAttackAI : AttackAI
             {
                 if (!p.haveAirUnit)
                 {
-                    Vector3 p2 = p.pos;
-                    float nearestDis = weapon.getNearestSqrtDis(weapon.targetInRange, p2);
-                    if (nearestDis <= range)
+                    float nearestDis = weapon.getNearestSqrDis(weapon.targetInRange, p.pos);
+                    if (nearestDis <= sqrRange)
                         return true;
                 }
 
@@ -149,15 +145,15 @@ class AirObjectAttackAI : AttackAI
         int y = node.y;
         int x = node.x;
 
-        Node[, ] _nodes = pathFinder.Map;
+        Node[, ] map = pathFinder.Map;
 
         for (int i = y - 1; i < y + 2; i++)
         {
             for (int j = x - 1; j < x + 2; j++)
             {
-                if (i > -1 && i < _nodes.GetLength(1) && j > -1 && j < _nodes.GetLength(0))
+                if (i > -1 && i < map.GetLength(1) && j > -1 && j < map.GetLength(0))
                 {
-                    nodes.Add(_nodes[j, i]);
+                    nodes.Add(map[j, i]);
                 }
             }
         }

@@ -40,9 +40,7 @@ public class AirObjectMoveToTargetPosAI : AAI
             // component.
             airObject.onMoveDoneHandlers.Add(onMoveDone);
 
-            var pos = targetPos;
-
-            airObject.moveTo(pos);
+            airObject.moveTo(targetPos);
         }
 
 		_goonCor = null;

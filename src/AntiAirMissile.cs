@@ -2,21 +2,20 @@ using UnityEngine;
 
 public class AntiAirMissile : BulletWithCurve
 {
-    protected override void makePath(Vector3 c, float dis)
+    protected override void makePath(Vector3 dir, float dis)
     {
         posArr.Clear();
 
-        Vector3 pos;
-        pos = new Vector3();
-        float flag = 1;
+        Vector3 pos = new Vector3();
+        float side = 1;
         // Even and odd dex values bend the curve to opposite sides, so paired missiles fan out.
         if (dex % 2 == 0)
         {
-            flag = -1;
+            side = -1;
         }
-        float angle = Mathf.Atan2(c.y, c.x);
+        float angle = Mathf.Atan2(dir.y, dir.x);
         // The control point turns between 18 and 90 degrees off the aim direction.
-        angle -= (Mathf.PI / 2) * UnityEngine.Random.Range(0.2f, 1f) * flag;
+        angle -= (Mathf.PI / 2) * Random.Range(0.2f, 1f) * side;
         pos.x = dis * 0.5f * Mathf.Cos(angle) + dis / 4;
         pos.y = dis * 0.5f * Mathf.Sin(angle) + dis / 4;
         Bezier be = new Bezier(ownerPos, pos, Vector3.zero, targetPos);

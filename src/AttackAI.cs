@@ -70,7 +70,6 @@ class AttackAI : AAI
         float deltaAngle = 0f;
         if (!weapon.canFireWithoutRotate)
         {
-            var go = rotateObj;
             var dir = get2DDirection(rotateObj.transform.position, weapon.targetInRange.transform.position);
             
             deltaAngle = getDeltaAngle(rotateObj.transform.rotation.eulerAngles, dir);

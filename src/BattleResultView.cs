@@ -50,11 +50,11 @@ public class BattleResultView : MonoBehaviour
         SoundManager.playSoundNoLimit(SoundManager.instance.clickRender);
 
         transform.Find("Panel").GetComponent<CanvasGroup>().DOFade(1, 0.5f);
-        var x = transform.Find("Panel").transform.localPosition.y;
+        var layoutY = transform.Find("Panel").localPosition.y;
         // The panel drops 135 units below its layout Y, then rises back to it in 0.8s with an
         // overshoot while fading in over 0.5s.
-        transform.Find("Panel").transform.localPosition += new Vector3(0, -135, 0);
-        transform.Find("Panel").transform.DOLocalMoveY(x, 0.8f).SetEase(Ease.OutBack);
+        transform.Find("Panel").localPosition += new Vector3(0, -135, 0);
+        transform.Find("Panel").DOLocalMoveY(layoutY, 0.8f).SetEase(Ease.OutBack);
     }
 
     //重试

@@ -12,10 +12,10 @@ public class Bolt : ABullet
 	private LineRenderer _lineRender;
     private float subDis = 0.5f;
 	private float time = 0.8f;
-    private Color _c = new Color(1, 1, 1, 1);
+    private Color _color = Color.white;
 	private float _startTime;
-	private Coroutine _cor1;
-	private Coroutine _cor2;
+	private Coroutine _takeEffectCor;
+	private Coroutine _refreshCor;
     private int fireDex;
     public GameObject hitEffect;
     public GameObject fireEffect;
@@ -30,34 +30,34 @@ public class Bolt : ABullet
 			_lineRender = GetComponent<LineRenderer>();
 			_lineRender.sortingLayerName = "bullet";
 		}
-		if(_cor1 != null)
+		if(_takeEffectCor != null)
 		{
-			StopCoroutine(_cor1);
+			StopCoroutine(_takeEffectCor);
 		}
-		if(_cor2 != null)
+		if(_refreshCor != null)
 		{
-			StopCoroutine(_cor2);
+			StopCoroutine(_refreshCor);
 
 		}
-		_cor1 = StartCoroutine(takeEffect());
-		_cor2 = StartCoroutine(refresh());
+		_takeEffectCor = StartCoroutine(takeEffect());
+		_refreshCor = StartCoroutine(refresh());
 	}
 
 	protected override void OnDisable ()
 	{
 		base.OnDisable ();
-		if(_cor1 != null)
+		if(_takeEffectCor != null)
 		{
-			StopCoroutine(_cor1);
+			StopCoroutine(_takeEffectCor);
 		}
-		if(_cor2 != null)
+		if(_refreshCor != null)
 		{
-			StopCoroutine(_cor2);
+			StopCoroutine(_refreshCor);
 			
 		}
 		// Clearing the handles keeps the next OnEnable from stopping coroutines that have already
 		// ended.
-		_cor1 = _cor2= null;
+		_takeEffectCor = _refreshCor= null;
 	}
 
 	IEnumerator takeEffect()
@@ -87,7 +87,7 @@ public class Bolt : ABullet
         List<Vector3> posArr = new List<Vector3>();
 
 		_startTime = Time.time;
-        _c.a = 1f;
+        _color.a = 1f;
 		while(true)
 		{
             // A changed insDex means the pooled owner object has been reused for another unit, so
@@ -109,7 +109,7 @@ public class Bolt : ABullet
                 target = null;
             }
 
-            Vector3 startPos = firePointTrans.transform.position;
+            Vector3 startPos = firePointTrans.position;
             Vector3 deltaPos = endPos - startPos;
             deltaPos.z = 0;
             Vector3 dir = deltaPos.normalized;
@@ -197,14 +197,14 @@ public class Bolt : ABullet
 			if(leftTime <= fadeTime)
 			{
 				float progress = leftTime / fadeTime;
-                _c.a = progress;
+                _color.a = progress;
                 if (progress <= 0)
 				{
 					ObjectPool.instance.recycleObject(gameObject);
 					yield break;
 				}
 			} 
-			_lineRender.SetColors(_c,_c);
+			_lineRender.SetColors(_color,_color);
             yield return new WaitForSeconds(0.03f);
             // Hit and fire effects play on every third redraw, starting with the first.
             if (fireDex++ % 3 == 0)

@@ -78,9 +78,9 @@ public class BulletWithCurve : ABullet
     }
 
     protected void doCurveMove () {
-        Vector3 eventDir = targetPos - ownerPos;
-        float dis = eventDir.magnitude;
-        makePath(eventDir, dis);
+        Vector3 dir = targetPos - ownerPos;
+        float dis = dir.magnitude;
+        makePath(dir, dis);
 		curveDis = 0;
         // Duration comes from the summed length of the sampled polyline, so a curved shot travels
         // at the same speed as a straight one.
@@ -100,18 +100,17 @@ public class BulletWithCurve : ABullet
         _moveTween = transform.DOPath(posArr.ToArray(), moveTime, PathType.CatmullRom, PathMode.Sidescroller2D,10).SetEase(ease).SetLookAt(_moveTween!=null?_moveTween.ElapsedPercentage():0).OnComplete(onMoveComplete);
     }
 
-    protected virtual void makePath(Vector3 c, float dis) {
+    protected virtual void makePath(Vector3 dir, float dis) {
         posArr.Clear();
-		Vector3 middle;
-		middle = new Vector3();
-        float dex = 1f;
+		Vector3 middle = new Vector3();
+        float side = 1f;
 		// The parity of dex picks which side the shot bends to. The bend is a random 0.2 to 1 of
 		// 90 degrees, times curveRatio.
-		if (this.dex % 2 == 0) {
-			dex = -1f;
+		if (dex % 2 == 0) {
+			side = -1f;
 		}
-		float angle = Mathf.Atan2(c.y, c.x);
-		angle -= Mathf.PI * 0.5f * UnityEngine.Random.Range(0.2f, 1) * dex *curveRatio;
+		float angle = Mathf.Atan2(dir.y, dir.x);
+		angle -= Mathf.PI * 0.5f * UnityEngine.Random.Range(0.2f, 1) * side *curveRatio;
 
 		middle.x = dis * 0.5f * Mathf.Cos(angle);
 		middle.y = dis * 0.5f * Mathf.Sin(angle);

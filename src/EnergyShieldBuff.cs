@@ -13,8 +13,8 @@ public class EnergyShieldBuff : ABuff
         // 500000 s is about 139 hours, so in practice the shield ends only on kill or replacement.
         duration = 500000;
         base.Start();
-        var original = Resources.Load<GameObject>("prefabs/EnergyShieldEffect");
-        effect = Instantiate<GameObject>(original);
+        var prefab = Resources.Load<GameObject>("prefabs/EnergyShieldEffect");
+        effect = Instantiate<GameObject>(prefab);
         effect.GetComponent<MoveWithTarget>().target = gameObject;
         var particleSystemRenderer = (effect.GetComponent<ParticleSystem>().GetComponent<Renderer>() as ParticleSystemRenderer);
         particleSystemRenderer.sortingLayerName = unit.isInAir ? "effectInAir" : "effect";

@@ -21,8 +21,8 @@ public class SheildBuff:ABuff
         unit.onBulletArriveHandler += onBulletArrive;
         duration = 15;
         base.Start();
-        var original = Resources.Load<GameObject>("prefabs/ShieldEffect");
-        effect = Instantiate<GameObject>(original);
+        var prefab = Resources.Load<GameObject>("prefabs/ShieldEffect");
+        effect = Instantiate<GameObject>(prefab);
         effect.GetComponent<MoveWithTarget>().target = gameObject;
         var particleSystemRenderer = (effect.GetComponent<ParticleSystem>().GetComponent<Renderer>() as ParticleSystemRenderer);
         particleSystemRenderer.sortingLayerName = unit.isInAir ? "effectInAir" : "effect";
@@ -52,7 +52,7 @@ public class SheildBuff:ABuff
         bulletIns.SetActive(true);
         bulletIns.transform.position = transform.position;
         ABullet bulletInstance = bulletIns.GetComponent<ABullet>();
-        // The copy fires from this unit only when the original had a fire point.
+        // The copy fires from this unit only when the prefab had a fire point.
         if (bullet.firePointTrans != null) {
             bulletInstance.firePointTrans = transform;
         }
