@@ -73,8 +73,8 @@ public class BottomView : MonoBehaviour
     //改变士兵文案
     private void onWaveChange()
     {
-        // The total of 80 is fixed here, e.g. wave 12 shows "12/80".
-        _waveTxt.text = EnemeyWaveManager.instance.currentWave + "/" + 80;
+        // The total is the last wave, e.g. wave 12 shows "12/80".
+        _waveTxt.text = EnemeyWaveManager.instance.currentWave + "/" + EnemeyWaveManager.TOTAL_WAVE;
     }
 
     void OnDestroy()

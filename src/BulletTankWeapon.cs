@@ -24,10 +24,10 @@ public class BulletTankWeapon : GunWeapon {
 			return;
 		}
 		
-		bool b = dex % 2 == 0;
-		Transform firePoint = b ? firePoint1 : firePoint2;
+		bool useFirstBarrel = dex % 2 == 0;
+		Transform firePoint = useFirstBarrel ? firePoint1 : firePoint2;
 		
-		if(b)
+		if(useFirstBarrel)
 		{
 			_ani.SetTrigger(trigger1);
 		}else

@@ -42,17 +42,17 @@ class ChooseAimTargetManager : MonoBehaviour {
     rangeIndicator.transform.position = self.transform.position;
     // The weapon range is a radius, so the sprite is scaled to twice that width across.
     float realRange = self.GetComponentInChildren<AWeapon>().realRange * 2;
-    float size = (realRange / rangeIndicator.GetComponent<SpriteRenderer>().bounds.size.x);
+    float rangeScale = (realRange / rangeIndicator.GetComponent<SpriteRenderer>().bounds.size.x);
     
     rangeIndicator.transform.localScale = Vector3.one * 0.01f;
-    rangeIndicator.transform.DOScale(Vector3.one * size, 0.6f).SetEase(Ease.OutSine);
+    rangeIndicator.transform.DOScale(Vector3.one * rangeScale, 0.6f).SetEase(Ease.OutSine);
 
     //靶子
-    GameObject tip = Resources.Load<GameObject>("prefabs/TowerIndicatorForRange");
-    towerIndicator = GameObject.Instantiate(tip);
+    GameObject towerIndicatorPrefab = Resources.Load<GameObject>("prefabs/TowerIndicatorForRange");
+    towerIndicator = GameObject.Instantiate(towerIndicatorPrefab);
     towerIndicator.transform.position = self.transform.position;
-    float s2 = Pathfinder2D.Instance.Tilesize * 1.5f / towerIndicator.GetComponent<SpriteRenderer>().bounds.size.x;
-    towerIndicator.transform.localScale = Vector3.one * s2;
+    float towerIndicatorScale = Pathfinder2D.Instance.Tilesize * 1.5f / towerIndicator.GetComponent<SpriteRenderer>().bounds.size.x;
+    towerIndicator.transform.localScale = Vector3.one * towerIndicatorScale;
   }
   private void onDragMap () {
     Destroy(gameObject);

@@ -62,18 +62,18 @@ public class ChooseSkillView : MonoBehaviour
         allSkillList.dataProvider = DataProviderUtil.getDataProvier(SkillConfProxy.instance.getSkillList());
 
         //获取已经选中的技能，排序
-        var tt = new List<SkillVO>() { null, null, null };
+        var choosedSkills = new List<SkillVO>() { null, null, null };
 
-        for (int i = 0; i < tt.Count; i++)
+        for (int i = 0; i < choosedSkills.Count; i++)
         {
             if (i < SkillManager.instance.skillList.Count)
             {
-                tt[i] = SkillManager.instance.skillList[i];
+                choosedSkills[i] = SkillManager.instance.skillList[i];
             }
         }
 
         //设置已经选中的技能列表数据源
-        choosedSkillList.dataProvider = DataProviderUtil.getDataProvier(tt);
+        choosedSkillList.dataProvider = DataProviderUtil.getDataProvier(choosedSkills);
     }
 
     // 点击随机

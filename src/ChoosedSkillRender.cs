@@ -8,7 +8,7 @@ public class ChoosedSkillRender : ARender
     private Image iconImage;
     private Button closeBtn;
 
-    Tweener _t;
+    Tweener _shakeTween;
     public ChoosedSkillRender()
     {
 
@@ -102,14 +102,14 @@ public class ChoosedSkillRender : ARender
     {
         // A running shake is killed and bg snapped back to orgPos, so repeated shakes never drift
         // from the rest position.
-        if (_t!=null)
+        if (_shakeTween!=null)
         {
-            _t.Kill(false);
+            _shakeTween.Kill(false);
         }
         transform.Find("bg").position = transform.Find("orgPos").position;
-        _t = transform.Find("bg").DOShakePosition(1, 4, 25).OnComplete(() =>
+        _shakeTween = transform.Find("bg").DOShakePosition(1, 4, 25).OnComplete(() =>
         {
-            _t = null;
+            _shakeTween = null;
         });
     }
 }

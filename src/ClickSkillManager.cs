@@ -15,7 +15,7 @@ class ClickSkillManager:DragSkillManager
 	/// <returns>The manager.</returns>
 	/// <param name="data">Data.</param>
 	/// <param name="fromTarget">From target.</param>
-	public static new ClickSkillManager create(SkillVO d,GameObject fromTarget,Action<SkillVO> onSucessCallBack)
+	public static new ClickSkillManager create(SkillVO data,GameObject fromTarget,Action<SkillVO> onSucessCallBack)
 	{
 		// Only one click manager lives at a time; creating another destroys the previous one.
 		if(instance != null)
@@ -24,7 +24,7 @@ class ClickSkillManager:DragSkillManager
 		}
 		GameObject go = new GameObject("DragSkillManager");
 		ClickSkillManager sm = go.AddComponent<ClickSkillManager>();
-		sm.data = d;
+		sm.data = data;
 		sm.fromTarget = fromTarget;
 		sm.callBack = onSucessCallBack;
 		return sm;
@@ -49,7 +49,7 @@ class ClickSkillManager:DragSkillManager
 		if (Input.GetMouseButtonDown (0)) {
 			// Pressing on UI cancels the pending cast instead of casting under the panel.
 			if (UICamera.instance.isHitUI) {
-				GameObject.Destroy (base.gameObject);
+				GameObject.Destroy (gameObject);
 				return;
 			}
 			_downPos = getRayCastPos ();
@@ -90,7 +90,7 @@ class ClickSkillManager:DragSkillManager
 	/// </summary>
 	protected override void onMouseDown ()
 	{
-		GameObject.Destroy(base.gameObject);
+		GameObject.Destroy(gameObject);
 	}
 
 

@@ -11,7 +11,6 @@ public class ClickToMove : MonoBehaviour
         {
             Ray _ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             Plane _plane = new Plane(Vector3.forward, Vector3.zero);
-            RaycastHit hit;
             
             float dist;
             bool isHit = _plane.Raycast(_ray, out dist);

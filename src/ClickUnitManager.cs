@@ -14,7 +14,7 @@ class ClickUnitManager:DragUnitManager
 	/// <returns>The manager.</returns>
 	/// <param name="data">Data.</param>
 	/// <param name="fromTarget">From target.</param>
-	public static new ClickUnitManager create(UnitVO d,GameObject fromTarget)
+	public static new ClickUnitManager create(UnitVO data,GameObject fromTarget)
 	{
 		// Destroying the previous instance keeps a single placement session active.
 		if(instance != null)
@@ -23,7 +23,7 @@ class ClickUnitManager:DragUnitManager
 		}
 		GameObject go = new GameObject("ClickUnitManager");
 		ClickUnitManager sm = go.AddComponent<ClickUnitManager>();
-		sm.data = d;
+		sm.data = data;
 		sm.fromTarget = fromTarget;
 		return sm;
 	}
@@ -46,7 +46,7 @@ class ClickUnitManager:DragUnitManager
 		if (Input.GetMouseButtonDown (0)) {
 			// A press on UI aborts placement and tears down the tile overlay.
 			if (UICamera.instance.isHitUI) {
-				GameObject.Destroy(base.gameObject);
+				GameObject.Destroy(gameObject);
 				return;
 			}
 			_downPos = getRayCastPos ();

@@ -1,9 +1,9 @@
 public class DateUtil
 {
 
-	private const string s0 = "0";
-	private const string sd = "d ";
-	private const string sk = ":";
+	private const string PAD_ZERO = "0";
+	private const string DAY_SUFFIX = "d ";
+	private const string TIME_SEPARATOR = ":";
 
 	public static string getTimeStr (int nValue)
 	{
@@ -33,18 +33,18 @@ public class DateUtil
 		minute -= hour * 60 + day * 24 * 60;
 
 		if (day > 0) {
-			str += day + sd;
+			str += day + DAY_SUFFIX;
 		}
 		if (hour < 10) {
-			str += s0;
+			str += PAD_ZERO;
 		}
-		str = str + hour + sk;
+		str = str + hour + TIME_SEPARATOR;
 		if (minute < 10) {
-			str += s0;
+			str += PAD_ZERO;
 		}
-		str = str + minute + sk;
+		str = str + minute + TIME_SEPARATOR;
 		if (second < 10) {
-			str += s0;
+			str += PAD_ZERO;
 		}
 		str += second;
 		return str;

@@ -18,7 +18,7 @@ public class DragSkillManager:MonoBehaviour
 	/// <returns>The manager.</returns>
 	/// <param name="data">Data.</param>
 	/// <param name="fromTarget">From target.</param>
-	public static DragSkillManager create(SkillVO d,GameObject fromTarget,Action<SkillVO> onSucessCallBack)
+	public static DragSkillManager create(SkillVO data,GameObject fromTarget,Action<SkillVO> onSucessCallBack)
 	{
 		// Only one drag session exists; a new one destroys the old.
 		if(instance != null)
@@ -27,7 +27,7 @@ public class DragSkillManager:MonoBehaviour
 		}
 		GameObject go = new GameObject("DragSkillManager");
 		DragSkillManager sm = go.AddComponent<DragSkillManager>();
-		sm.data = d;
+		sm.data = data;
 		sm.fromTarget = fromTarget;
 		sm.callBack = onSucessCallBack;
 		return sm;
@@ -107,7 +107,6 @@ public class DragSkillManager:MonoBehaviour
 
 	protected void refreshDragDelegate()
 	{
-		Vector3 pos = getRayCastPos ();
 		dragDelgate.transform.position = getRayCastPos();
 	}
 	
@@ -139,7 +138,7 @@ public class DragSkillManager:MonoBehaviour
 	protected void onRelease()
 	{
 		if (UICamera.instance.isHitUI) {
-			GameObject.Destroy(base.gameObject);
+			GameObject.Destroy(gameObject);
 			return;
 		}
 		Vector3 pos = getRayCastPos ();
@@ -162,7 +161,7 @@ public class DragSkillManager:MonoBehaviour
 			}
 		}
 		// The session always ends on release, even when the cursor is off the grid.
-		GameObject.Destroy (base.gameObject);
+		GameObject.Destroy (gameObject);
 	}
 
 	protected virtual void cancelDragDelegate()

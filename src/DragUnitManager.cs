@@ -19,7 +19,7 @@ public class DragUnitManager:MonoBehaviour
 	/// <returns>The manager.</returns>
 	/// <param name="data">Data.</param>
 	/// <param name="fromTarget">From target.</param>
-	public static DragUnitManager create(UnitVO d,GameObject fromTarget)
+	public static DragUnitManager create(UnitVO data,GameObject fromTarget)
 	{
 		// Only one placement session exists at a time.
 		if(instance != null)
@@ -28,7 +28,7 @@ public class DragUnitManager:MonoBehaviour
 		}
 		GameObject go = new GameObject("DragUnitManager");
 		DragUnitManager sm = go.AddComponent<DragUnitManager>();
-		sm.data = d;
+		sm.data = data;
 		sm.fromTarget = fromTarget;
 		return sm;
 	}
@@ -96,7 +96,6 @@ public class DragUnitManager:MonoBehaviour
 
 	protected void refreshDragDelegate()
 	{
-		Vector3 pos = getRayCastPos ();
 		dragDelgate.transform.position = getRayCastPos();
 	}
 
@@ -112,7 +111,7 @@ public class DragUnitManager:MonoBehaviour
 	protected void onRelease()
 	{
 		if (UICamera.instance.isHitUI) {
-			GameObject.Destroy(base.gameObject);
+			GameObject.Destroy(gameObject);
 			return;
 		}
 		Vector3 pos = getRayCastPos ();
@@ -136,7 +135,7 @@ public class DragUnitManager:MonoBehaviour
 			cancelDragDelegate();
 			GamePop.create(LM.getText("cantBuild"));
 		}
-		GameObject.Destroy (base.gameObject);
+		GameObject.Destroy (gameObject);
 	}
 
 	protected virtual void cancelDragDelegate()

@@ -105,7 +105,7 @@ public class EnemeyWaveCreator {
 	}
 
 	private static int getMaxUnitNum(int unitID, int wave){
-		if (wave == 80) {
+		if (wave == EnemeyWaveManager.TOTAL_WAVE) {
 			return 12;
 		}
 		if (wave >= 70) {
@@ -127,12 +127,12 @@ public class EnemeyWaveCreator {
 		List<GameObject> objs = UnitManager.instance.getUnitsByTeam (TeamEnum.FRIEND);
 		List<UnitIDWithNum> ownNums = new List<UnitIDWithNum>();
 		for (int i = 0, iLen = objs.Count; i < iLen; ++i) {
-			UnitVO temp = UnitConfProxy.instance.getUnitVOByPrefabName(objs[i].name);
+			UnitVO unitVO = UnitConfProxy.instance.getUnitVOByPrefabName(objs[i].name);
 			// Counts friendly units by their config id.
-			UnitIDWithNum found = ownNums.Find((UnitIDWithNum p) => {return p.id == temp.id;});
+			UnitIDWithNum found = ownNums.Find((UnitIDWithNum p) => {return p.id == unitVO.id;});
 			if (null == found) {
 				UnitIDWithNum one = new UnitIDWithNum ();
-				one.id = temp.id;
+				one.id = unitVO.id;
 				one.num = 1;
 				ownNums.Add (one);
 			} else {
@@ -261,7 +261,7 @@ public class EnemeyWaveCreator {
 			waveBaseNum = 7;
 		}
 
-		if (wave == 80) {
+		if (wave == EnemeyWaveManager.TOTAL_WAVE) {
 			return 65;
 		}
 		// Single-type waves use a fixed count that shrinks as extra units are added, so the total

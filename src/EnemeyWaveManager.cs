@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class EnemeyWaveManager : MonoBehaviour
 {
-	const int TOTAL_WAVE = 80;
+	public const int TOTAL_WAVE = 80;
 	public static EnemeyWaveManager instance;
 
 	public delegate void WaveDelegate();

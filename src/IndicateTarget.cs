@@ -65,7 +65,7 @@ class IndicateTarget:MonoBehaviour
 
 	void onKill()
 	{
-		GameObject.Destroy (base.gameObject);
+		GameObject.Destroy (gameObject);
 	}
 
 	void OnDestroy()
@@ -148,7 +148,7 @@ class IndicateTarget:MonoBehaviour
 			c.a = _alpha;
 			if(_alpha<= 0)
 			{
-				GameObject.Destroy(base.gameObject);
+				GameObject.Destroy(gameObject);
 			}
 		}
 

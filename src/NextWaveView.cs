@@ -59,7 +59,7 @@ public class NextWaveView : MonoBehaviour
         this.bar = this.transform.Find("Panel/bg/progress/bar").gameObject;
 
         Text txt= this.transform.Find("Panel/bg/progress/Text").GetComponent<Text>();
-        txt.text = LM.getText("wave:", EnemeyWaveManager.instance.currentWave + "/" + 80);
+        txt.text = LM.getText("wave:", EnemeyWaveManager.instance.currentWave + "/" + EnemeyWaveManager.TOTAL_WAVE);
         this.transform.Find("Panel").GetComponent<CanvasGroup>().alpha = 0;
 
         yield return new WaitForEndOfFrame();
@@ -91,7 +91,7 @@ public class NextWaveView : MonoBehaviour
         // Stays zero until onShown runs, so the bar does not move during the slide-in.
         if (this._startTime == 0)
             return;
-        float to = EnemeyWaveManager.instance.currentWave * 1.0f / 80f;
+        float to = EnemeyWaveManager.instance.currentWave * 1.0f / EnemeyWaveManager.TOTAL_WAVE;
 
         float delayTime = 0.3f;
         float nowTime = Time.realtimeSinceStartup - this._startTime - delayTime;
