@@ -14,7 +14,7 @@ public class SessionData
 public class GameStatus : MonoBehaviour
 {
 	public AUnit mcv;
-	private System.Collections.IEnumerator Start ()
+	private IEnumerator Start ()
 	{
 		// Waits one frame so the unit and wave managers have finished their own Start and the MCV
 		// unit already exists.
@@ -22,7 +22,7 @@ public class GameStatus : MonoBehaviour
 
 		// When no unit named "MCV" is found, no loss handler is attached and only the win path can
 		// end the battle.
-		GameObject mcvObj = UnitManager.instance.getAllUnits().Find(p => p.name == ("MCV"));
+		GameObject mcvObj = UnitManager.instance.getAllUnits().Find(p => p.name == "MCV");
 		if (mcvObj != null)
 		{
 			mcv = mcvObj.GetComponent<AUnit>();
@@ -71,7 +71,7 @@ public class GameStatus : MonoBehaviour
 		StartCoroutine(destroyAllFriendUnits());
 	}
 
-	private System.Collections.IEnumerator destroyAllFriendUnits()
+	private IEnumerator destroyAllFriendUnits()
 	{
 		// Half speed for the death sequence; gameOver sets timeScale back to 1.
 		Time.timeScale = 0.5f;

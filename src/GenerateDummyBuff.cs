@@ -25,9 +25,9 @@ public class GenerateDummyBuff:ABuff
 
     void onAfterKill()
     {
-        Node bigBuildingNode = Pathfinder2D.Instance.GetNodeByPos(transform.position);
-        List<Node> nodes = getSurroundNodes(bigBuildingNode);
-        nodes.Insert(0, bigBuildingNode);
+        Node unitNode = Pathfinder2D.Instance.GetNodeByPos(transform.position);
+        List<Node> nodes = getSurroundNodes(unitNode);
+        nodes.Insert(0, unitNode);
         foreach (Node node in nodes) {
             if (node.walkable) {
                 new AddUnitCommand().excute("Player", TeamEnum.FRIEND, node, true);

@@ -81,8 +81,8 @@ public class GunWeapon : AWeapon {
 		_ani.SetTrigger(trigger);
 
         // Top-level units fire from the BulletFor3Star pool.
-        string name = unitExp.isTopLevel ? bulletName2 : bulletName;
-		GameObject bullet = ObjectPool.instance.getObject(name);
+        string bName = unitExp.isTopLevel ? bulletName2 : bulletName;
+		GameObject bullet = ObjectPool.instance.getObject(bName);
 		bullet.transform.position = firePoint.position;
 		ABullet bulletScript = bullet.GetComponent<ABullet>();
         if (targetInRange != null)

@@ -21,7 +21,7 @@ public class GunWeaponWithShellCase : GunWeapon {
 
 		obj.SetActive(true);
 		ShellCase shell = obj.GetComponent<ShellCase>();
-		float addRadian = 90;
+		float addAngle = 90;
 		if(dex % 2 == 0)
 		{
 			obj.transform.position = shellTrans1.position;
@@ -29,10 +29,10 @@ public class GunWeaponWithShellCase : GunWeapon {
 		} else
 		{
 			obj.transform.position = shellTrans2.position;
-			addRadian = -90;
+			addAngle = -90;
 			shell.rotateDir = -1;
 		}
 		
-		shell.go(transform.rotation.eulerAngles.z + addRadian);
+		shell.go(transform.rotation.eulerAngles.z + addAngle);
 	}
 }

@@ -41,7 +41,7 @@ public class HoverMove : MonoBehaviour
 	private Vector3 getRandomPos()
 	{		
 		float angle = Random.Range (0f, 360f);
-		float r = 0.017453292f * angle;
+		float r = Mathf.Deg2Rad * angle;
 
 		float dis = 0;
 

@@ -125,25 +125,25 @@ public class ImmovableObject : MonoBehaviour {
         //方向
         float angle = Mathf.Atan2(dir.y, dir.x);
         // Radians to degrees, normalised into 0 to 360.
-        float _OriAngleZ = angle * 57.29578f;
-        if (_OriAngleZ < 0) {
-            _OriAngleZ += 360;
+        float angleZ = angle * 57.29578f;
+        if (angleZ < 0) {
+            angleZ += 360;
         }
-        return new Vector3(0, 0, _OriAngleZ);
+        return new Vector3(0, 0, angleZ);
     }
 
     /// <summary>
     /// Returns the shorter way round. From 350 to 10 the difference is 340, which becomes 20.
     /// </summary>
     protected float getDeltaAngle(Vector3 startDir, Vector3 endDir) {
-        float _OriAngle = endDir.z - startDir.z;
-        if (_OriAngle < 0) {
-            _OriAngle *= -1;
+        float deltaAngle = endDir.z - startDir.z;
+        if (deltaAngle < 0) {
+            deltaAngle *= -1;
         }
 
-        if (_OriAngle > 180) {
-            _OriAngle = 360 - _OriAngle;
+        if (deltaAngle > 180) {
+            deltaAngle = 360 - deltaAngle;
         }
-        return _OriAngle;
+        return deltaAngle;
     }
 }

@@ -45,12 +45,12 @@ public class ImmovableObjectAlertAI : AAlertAI
             } else if (d1 < d2) {
                 return 1;
             }
-            float calcval = forst.cost;
-            float calccost = second.cost;
+            float firstCost = forst.cost;
+            float secondCost = second.cost;
             // On equal ratios the more expensive unit sorts first.
-            if (calcval > calccost) {
+            if (firstCost > secondCost) {
                 return -1;
-            } else if (calcval < calccost) {
+            } else if (firstCost < secondCost) {
                 return 1;
             }
             return 0;

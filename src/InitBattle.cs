@@ -22,15 +22,15 @@ public class InitBattle : MonoBehaviour
 	{
 		// Session flags have to be reset before any Start reads them.
 		GameSession.instance.reset();
-		if (UnityEngine.Application.isEditor ||
-			UnityEngine.Application.platform == UnityEngine.RuntimePlatform.WindowsPlayer)
+		if (Application.isEditor ||
+			Application.platform == RuntimePlatform.WindowsPlayer)
 		{
-			UnityEngine.Application.runInBackground = true;
+			Application.runInBackground = true;
 		}
 		else
 		{
-			UnityEngine.Application.targetFrameRate = 60;//手机端，帧率锁定60
-			UnityEngine.Application.runInBackground = false;
+			Application.targetFrameRate = 60;//手机端，帧率锁定60
+			Application.runInBackground = false;
 		}
 	}
 

@@ -99,12 +99,12 @@ public class InterceptLineGrids
     {
         var result = new List<Vector2>();
         
-        int dx = Mathf.Abs((int)x1 - (int)x0);
-        int dy = Mathf.Abs((int)y1 - (int)y0);
+        int dx = Mathf.Abs(x1 - x0);
+        int dy = Mathf.Abs(y1 - y0);
 
 
 
-        int x = (int)x0, y = (int)y0;
+        int x = x0, y = y0;
         // Every step moves one cell along x or y, so a line from (0,0) to (2,1) visits 1+2+1 = 4
         // cells, both ends included.
         int n = 1 + dx + dy;

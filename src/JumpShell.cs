@@ -76,14 +76,14 @@ public class JumpShell : BulletWithCurve
         // ground and has not been hit yet.
         List<GameObject> targets = UnitManager.instance.getEnemeyUnits(owner.GetComponent<AUnit>().team);
         Vector3 myPos = transform.position;
-        GameObject a = targets.Find(p =>
+        return targets.Find(p =>
         {
             if (this.target != p)
             {
-                AUnit aa = p.GetComponent<AUnit>();
-                if (!aa.isInAir && jumpedUnits.IndexOf(aa.insDex) == -1)
+                AUnit unit = p.GetComponent<AUnit>();
+                if (!unit.isInAir && jumpedUnits.IndexOf(unit.insDex) == -1)
                 {
-                    float dis = Vector3.Distance((p.transform.position), myPos);
+                    float dis = Vector3.Distance(p.transform.position, myPos);
                     if (dis <= jumpDis)
                     {
                         return true;
@@ -93,7 +93,5 @@ public class JumpShell : BulletWithCurve
 
             return false;
         });
-
-        return a;
     }
 }

@@ -82,8 +82,7 @@ public class LM
         if (_dic.ContainsKey(strKey))
         {
             LangVO l = _dic[strKey];
-            string strValue = Replace(l.str);
-            return strValue;
+            return Replace(l.str);
         }
         else
         {

@@ -21,7 +21,7 @@ public class Laser : ABullet
     private List<LineRenderer> enableSubRenders = new List<LineRenderer>();
     private float degree = 65;
     private float spd = 200;
-    private Color _c = new Color(1, 1, 1, 1);
+    private Color _color = Color.white;
     private string hitEffectName = "LaserHit";
 
     public override float realDamage
@@ -29,7 +29,7 @@ public class Laser : ABullet
         get
         {
             // extraDamage is added on top of base damage and reset on enable.
-            return damage + extraDamage * 1;
+            return damage + extraDamage;
         }
     }
 
@@ -59,7 +59,7 @@ public class Laser : ABullet
 
         extraDamage = 0;
 		_fired = false;
-        _c.a = 1;
+        _color.a = 1;
         // Fade angle starts at 45 degrees, so alpha starts near 0.71.
         degree = 45;
 
@@ -73,8 +73,8 @@ public class Laser : ABullet
         // Candidates must share the target's air or ground layer and exclude the main target;
         // insDex values are captured so units reused by the pool before the hit are skipped.
         affectedUnit = UnitManager.instance.getUnitsByTeam(TeamEnum.ENEMEY).FindAll(p => {
-            AUnit aa = p.GetComponent<AUnit>();
-            if (aa.isInAir != targetUnit.isInAir)
+            AUnit unit = p.GetComponent<AUnit>();
+            if (unit.isInAir != targetUnit.isInAir)
             {
                 return false;
             }
@@ -151,11 +151,11 @@ public class Laser : ABullet
         }
 
         float alpha = Mathf.Sin(degree * Mathf.PI / 180);
-        _c.a = alpha;
-        _lineRender.SetColors(_c,_c);
+        _color.a = alpha;
+        _lineRender.SetColors(_color,_color);
         for (int i=0, len=enableSubRenders.Count; i<len; ++i)
         {
-            enableSubRenders[i].SetColors(_c, _c);
+            enableSubRenders[i].SetColors(_color, _color);
         }
 	}
 

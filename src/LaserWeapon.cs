@@ -174,8 +174,6 @@ public class LaserWeapon : AWeapon {
 	/// join.
 	/// </summary>
 	void preWarmSupportLasers(){
-		LaserSupportData supportData = new LaserSupportData ();
-
 		var furendlyUnits = UnitManager.instance.getUnitsByTeam (TeamEnum.FRIEND);
 		int num = furendlyUnits.Count;
 		for (int i = 0; i < num; i++)

@@ -28,7 +28,7 @@ public class LifeBar : MonoBehaviour
         this.cg.alpha = 0;
 
         this.unit = this.GetComponent<AUnit>();
-        this.unit.onLifeChangeHandler += (onLifeChange);
+        this.unit.onLifeChangeHandler += onLifeChange;
         // Paints the starting state only. Old and new life are equal here, so the bar does not
         // fade in.
         this.onLifeChange(this.unit.life, this.unit.life);
@@ -128,7 +128,7 @@ public class LifeBar : MonoBehaviour
         if (this.unit != null)
         {
             // Unsubscribes so the unit does not call back into a destroyed view.
-            this.unit.onLifeChangeHandler -= (onLifeChange);
+            this.unit.onLifeChangeHandler -= onLifeChange;
         }
     }
 }

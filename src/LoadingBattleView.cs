@@ -13,8 +13,7 @@ public class LoadingBattleView : MonoBehaviour
         // A paused timeScale would stall the WaitForSeconds below.
         Time.timeScale = 1;
         yield return new WaitForSeconds(0.1f);
-        AsyncOperation ass = SceneManager.LoadSceneAsync("BattleScene");
-        yield return ass;
+        yield return SceneManager.LoadSceneAsync("BattleScene");
 
         yield return null;
         Destroy(this.gameObject);

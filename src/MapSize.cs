@@ -81,36 +81,36 @@ public class MapSize : MonoBehaviour
 
 	public void RestrainedPos (Camera cam, Vector3 camPos)
 	{
-		float height = cam.orthographicSize * 2;
-		float width = height * cam.aspect;
+		float viewH = cam.orthographicSize * 2;
+		float viewW = viewH * cam.aspect;
 
 		bool isChange = false;
 
 		// Clamps the view inside the map on each axis; when the view is wider than the map, the
 		// bounds cross over.
-		if (camPos.x < -(mapW / 2 - width / 2))
+		if (camPos.x < -(mapW / 2 - viewW / 2))
 		{
-			camPos.x = -(mapW / 2 - width / 2);
+			camPos.x = -(mapW / 2 - viewW / 2);
 
 			isChange = true;
 		}
-		else if (camPos.x > mapW / 2 - width / 2)
+		else if (camPos.x > mapW / 2 - viewW / 2)
 		{
-			camPos.x = mapW / 2 - width / 2;
+			camPos.x = mapW / 2 - viewW / 2;
 
 			isChange = true;
 		}
 
 		// The bottom bound is moved by offset, which is negative, so the view may go a little past
 		// the map's lower edge.
-		if (camPos.y < -(mapH / 2 - height / 2) + offset)
+		if (camPos.y < -(mapH / 2 - viewH / 2) + offset)
 		{
-			camPos.y = -(mapH / 2 - height / 2) + offset;
+			camPos.y = -(mapH / 2 - viewH / 2) + offset;
 			isChange = true;
 		}
-		else if (camPos.y > mapH / 2 - height / 2)
+		else if (camPos.y > mapH / 2 - viewH / 2)
 		{
-			camPos.y = mapH / 2 - height / 2;
+			camPos.y = mapH / 2 - viewH / 2;
 			isChange = true;
 		}
 

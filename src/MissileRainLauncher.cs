@@ -41,9 +41,9 @@ public class MissileRainLauncher : MonoBehaviour
 			float degree = i * 360f / missileNum;
 			degree += UnityEngine.Random.Range(-10f,10f);
 			// Aim points lie on a circle of half the range around the centre.
-			float tempRange = range/2;
-			float x = Mathf.Cos(degree * Mathf.Deg2Rad) * (tempRange);
-			float y = Mathf.Sin(degree*Mathf.Deg2Rad) * (tempRange);
+			float aimRadius = range/2;
+			float x = Mathf.Cos(degree * Mathf.Deg2Rad) * aimRadius;
+			float y = Mathf.Sin(degree*Mathf.Deg2Rad) * aimRadius;
 			Vector3 pos = endPos + new Vector3 (x,y,0);
 			yield return null;
 			missile.SetActive(true);

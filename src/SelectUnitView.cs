@@ -20,10 +20,10 @@ public class SelectUnitView : MonoBehaviour
         this.unitList = this.transform.Find("Panel/unitList").GetComponent<SimpleVList>();
         this.initUnits();
 
-        GameSession.instance.onMomeyChange += (onMoneyChange);
+        GameSession.instance.onMomeyChange += onMoneyChange;
         this.onMoneyChange();
 
-        GameSession.instance.onLose += (onLose);
+        GameSession.instance.onLose += onLose;
     }
 
     private void initUnits()
