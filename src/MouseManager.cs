@@ -119,15 +119,15 @@ public class MouseManager : MonoBehaviour {
       Vector3 pp = p.transform.position;
       pp.z = pos.z;
       float dis = Vector3.Distance(pp, pos);
-      float tmpDis = tileSize * 0.6f;
+      float maxDis = tileSize * 0.6f;
       var immovable = p.GetComponent<ImmovableObject>();
       AUnit unit = p.GetComponent<AUnit>();
 
       if(immovable != null) {
-        tmpDis = immovable.isBigBuilding ? tileSize * 1f : tileSize * 0.6f;
+        maxDis = immovable.isBigBuilding ? tileSize * 1f : tileSize * 0.6f;
       }
 
-      if (dis <= tmpDis) {
+      if (dis <= maxDis) {
         // This dereferences the ImmovableObject and AUnit components, so every unit in range must
         // carry both.
         if(immovable.isMoveObject && unit.team== TeamEnum.FRIEND) {

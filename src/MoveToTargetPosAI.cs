@@ -69,7 +69,7 @@ public class MoveToTargetPosAI : AAI {
     /// </summary>
     int GetHeuristics(Node a, Node b) {
         int diagPunishment = 0;
-        return (int)(Mathf.Abs(a.x - b.x) * (10 + 10 * diagPunishment)) + (int)(Mathf.Abs(a.y - b.y) * (10 + 10 * diagPunishment));
+        return Mathf.Abs(a.x - b.x) * (10 + 10 * diagPunishment) + Mathf.Abs(a.y - b.y) * (10 + 10 * diagPunishment);
     }
 
     override protected void Start() {
@@ -100,8 +100,7 @@ public class MoveToTargetPosAI : AAI {
             UnityEngine.Object.Destroy(this);
             _destroyed = true;
         } else {
-            var pos = targetPos;
-            moveObj.findPath(pos);
+            moveObj.findPath(targetPos);
             moveObj.onReachNextPosHandlers.Add(onReachNextPos);
             moveObj.onFindNoPathHandlers.Add(onFindNoPath);
             moveObj.onFindPathHandlers.Add(onFindPath);

@@ -19,7 +19,7 @@ public class MoveableObjectAlertAI : AAlertAI {
     }
 
     
-    override protected void onFindObject(UnityEngine.GameObject minDisObj){
+    override protected void onFindObject(GameObject minDisObj){
         base.onFindObject(minDisObj);
         if (weapon.targetInRange != null) {
             moveObj.stopMoveWhenReachNextPos();

@@ -34,7 +34,7 @@ public class ObjectPool : MonoBehaviour {
 		if(list.Count<=0)
 		{
 			GameObject prefab=getPrefabByName(name);
-			GameObject obj=GameObject.Instantiate(prefab) as GameObject;
+			GameObject obj=GameObject.Instantiate(prefab);
 			obj.SetActive(false);
 			obj.name=name;
 			return obj;

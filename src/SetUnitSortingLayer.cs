@@ -14,12 +14,12 @@ public class SetUnitSortingLayer : MonoBehaviour
         AUnit unit = GetComponent<AUnit>();
         if (unit != null)
         {
-            UnityEngine.SpriteRenderer[] renders = this.GetComponentsInChildren<UnityEngine.SpriteRenderer>();
+            SpriteRenderer[] renders = GetComponentsInChildren<SpriteRenderer>();
             int count = renders.Length;
-            string orderName = unit.isInAir ? SortingLayerConstants.UNIT_IN_AIR : SortingLayerConstants.UNIT;
+            string layerName = unit.isInAir ? SortingLayerConstants.UNIT_IN_AIR : SortingLayerConstants.UNIT;
             for (int i = 0; i < count; i++)
             {
-                renders[i].sortingLayerName = orderName;
+                renders[i].sortingLayerName = layerName;
             }
         }
     }

@@ -138,13 +138,13 @@ class ShockBuff : ABuff
             weapon.forceCD(-weapon.fireInterval * Random.Range(0, 0.5f));
         }
         gameObject.GetComponent<ColorTint>().removeColor(0);
-        MoveAbleObject m = GetComponent<MoveAbleObject>();
-        AirObject m2 = GetComponent<AirObject>();
+        MoveAbleObject moveObj = GetComponent<MoveAbleObject>();
+        AirObject airObj = GetComponent<AirObject>();
         // Divides only when the ratio is not exactly 1, so a ratio of 2 returns to 1.
-        if (m != null && m.moveTimeRatio != 1.0f) {
+        if (moveObj != null && moveObj.moveTimeRatio != 1.0f) {
             GetComponent<MoveAbleObject>().moveTimeRatio /= moveTimeRatio;
         }
-        else if (m2 != null && m2.moveTimeRatio != 1.0f) {
+        else if (airObj != null && airObj.moveTimeRatio != 1.0f) {
             GetComponent<AirObject>().moveTimeRatio /= moveTimeRatio;
         }
         base.onTimeUp();

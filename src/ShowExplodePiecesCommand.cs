@@ -28,7 +28,7 @@ public class ShowExplodePiecesCommand
 			float rV = Random.Range(-1300f, 1300f);
 
 			string name = isFriend ? "PieceObjectForFriend" : "PieceObjectForEnemey";
-			GameObject obj = ObjectPool.instance.getObject(name) as GameObject;
+			GameObject obj = ObjectPool.instance.getObject(name);
 			PieceObject piece = obj.GetComponent<PieceObject>();
 			piece.transform.position = pos;
 			piece.heightSpd = hV;

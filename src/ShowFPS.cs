@@ -11,8 +11,8 @@ public class ShowFPS : MonoBehaviour
     float f_Fps;
     GUIStyle gs = new GUIStyle();
 
-    private string xx = "f0";
-    private string xx2 = "f1";
+    private string fpsFormat = "f0";
+    private string memoryFormat = "f1";
 
     // Use this for initialization
     void Start()
@@ -24,8 +24,8 @@ public class ShowFPS : MonoBehaviour
 
     void OnGUI()
     {
-        GUI.Label(new Rect(10, 10, 200, 200), f_Fps.ToString(xx), gs);
-        GUI.Label(new Rect(10, 38, 200, 200), (System.GC.GetTotalMemory(false) / 1024f / 1024f).ToString(xx2), gs);
+        GUI.Label(new Rect(10, 10, 200, 200), f_Fps.ToString(fpsFormat), gs);
+        GUI.Label(new Rect(10, 38, 200, 200), (System.GC.GetTotalMemory(false) / 1024f / 1024f).ToString(memoryFormat), gs);
     }
 
     void Update()

@@ -29,7 +29,7 @@ public class ShowFallDownObjectCommand
 
         
 
-        GameObject obj = ObjectPool.instance.getObject(name) as GameObject;
+        GameObject obj = ObjectPool.instance.getObject(name);
         FallDownObject b = obj.GetComponent<FallDownObject>();
         b.transform.position = pos;
 

@@ -205,7 +205,7 @@ public class UnitControlView : MonoBehaviour
 		SellUnitCommand cmd = new SellUnitCommand ();
 		cmd.excute (unit.gameObject);
 		GameObject prefab = Resources.Load<GameObject> ("prefabs/DestructEffect");
-		GameObject o = GameObject.Instantiate (prefab) as GameObject;
+		GameObject o = GameObject.Instantiate (prefab);
 		o.transform.position = transform.position;
 		Destroy(o, 3f);
 		SoundManager.playSoundNoLimit(SoundManager.instance.sell);

@@ -36,7 +36,7 @@ public class UnitsSender : MonoBehaviour
 		while(true)
 		{
 			GameObject prefab = units[Random.Range(0, units.Length)];
-			GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(prefab);
 			obj.name=prefab.name;
 			obj.transform.position = new Vector3(Random.Range(-camW/2, camW/2), startPosY, 0);
 
