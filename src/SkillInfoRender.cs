@@ -74,7 +74,7 @@ public class SkillInfoRender : ARender
             }
         }
 
-        this.nameTxt.text = vo.name.ToString();
+        this.nameTxt.text = vo.name;
     }
 
     private void onChoosedStates()

@@ -44,12 +44,12 @@ class SlowdownBuff : ABuff
         {
             this.GetComponent<AirObject>().moveTimeRatio *= moveTimeRatio;
         }
-        var ss = this.GetComponentInChildren<AWeapon>();
-        if (ss != null)
+        var weapon = this.GetComponentInChildren<AWeapon>();
+        if (weapon != null)
         {
             // Assigned, not multiplied, so the cooldown ratio becomes 8 and onTimeUp sets it back
             // to 1.
-            ss.cdTimeRatio = cdRatio;
+            weapon.cdTimeRatio = cdRatio;
         }
     }
 
@@ -75,20 +75,20 @@ class SlowdownBuff : ABuff
     public override void onTimeUp()
     {
         base.onTimeUp();
-        var ss = this.GetComponent<MoveAbleObject>();
-        var aa = this.GetComponent<AirObject>();
-        if (ss != null && ss.moveTimeRatio != 1)
+        var moveObj = this.GetComponent<MoveAbleObject>();
+        var airObj = this.GetComponent<AirObject>();
+        if (moveObj != null && moveObj.moveTimeRatio != 1)
         {
             this.GetComponent<MoveAbleObject>().moveTimeRatio /= moveTimeRatio;
         }
-        else if (aa != null && aa.moveTimeRatio != 1)
+        else if (airObj != null && airObj.moveTimeRatio != 1)
         {
             this.GetComponent<AirObject>().moveTimeRatio /= moveTimeRatio;
         }
-        var tt = this.GetComponentInChildren<AWeapon>();
-        if (tt != null)
+        var weapon = this.GetComponentInChildren<AWeapon>();
+        if (weapon != null)
         {
-            tt.cdTimeRatio = 1;
+            weapon.cdTimeRatio = 1;
         }
     }
 }

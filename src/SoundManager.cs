@@ -84,7 +84,7 @@ public class SoundManager : MonoBehaviour
     Coroutine _cor;
 
 
-    List<AudioSource> list = new List<AudioSource>();
+    List<AudioSource> idleSoundList = new List<AudioSource>();
     float _musicVolumeScale = 1f;
     float _soundVolumeScale = 1f;
 
@@ -217,11 +217,7 @@ public class SoundManager : MonoBehaviour
                 step++;
             }
 
-            AudioClip temp = musicAudioSource.clip;
             musicAudioSource.clip = null;
-            if (temp != null)
-            {
-            }
         }
 
 
@@ -340,22 +336,22 @@ public class SoundManager : MonoBehaviour
         {
             playingSoundList.Remove(a);
         }
-        if (!list.Contains(a))
+        if (!idleSoundList.Contains(a))
         {
-            list.Add(a);
+            idleSoundList.Add(a);
         }
     }
 
     AudioSource getAudioSource()
     {
         // The pool grows on demand; sources are added to this object and never destroyed.
-        if (list.Count == 0)
+        if (idleSoundList.Count == 0)
         {
-            list.Add(gameObject.AddComponent<AudioSource>());
+            idleSoundList.Add(gameObject.AddComponent<AudioSource>());
         }
-        int i = list.Count;
-        AudioSource a = list[i - 1];
-        list.RemoveAt(i - 1);
+        int i = idleSoundList.Count;
+        AudioSource a = idleSoundList[i - 1];
+        idleSoundList.RemoveAt(i - 1);
         a.enabled = true;
         return a;
     }

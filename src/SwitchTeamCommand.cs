@@ -18,9 +18,9 @@ public class SwitchTeamCommand
     public void excute(AUnit unit)
     {
         if (unit == null) return;
-        TeamEnum destTeam = unit.team;
-        TeamEnum newTeam = (destTeam == TeamEnum.FRIEND ? TeamEnum.ENEMEY : TeamEnum.FRIEND);
-        UnitManager.instance.getUnitsByTeam(destTeam).Remove(unit.gameObject);
+        TeamEnum oldTeam = unit.team;
+        TeamEnum newTeam = (oldTeam == TeamEnum.FRIEND ? TeamEnum.ENEMEY : TeamEnum.FRIEND);
+        UnitManager.instance.getUnitsByTeam(oldTeam).Remove(unit.gameObject);
         UnitManager.instance.getUnitsByTeam(newTeam).Add(unit.gameObject);
         unit.team = newTeam;
     }
@@ -28,12 +28,12 @@ public class SwitchTeamCommand
     public void excute(AUnit unit, TeamEnum team)
     {
         if (unit == null) return;
-        TeamEnum destTeam = unit.team;
+        TeamEnum oldTeam = unit.team;
         TeamEnum newTeam = team;
         // The same team does nothing, so the unit is never removed from a list and added back to
         // it.
-        if (destTeam == newTeam) return;
-        UnitManager.instance.getUnitsByTeam(destTeam).Remove(unit.gameObject);
+        if (oldTeam == newTeam) return;
+        UnitManager.instance.getUnitsByTeam(oldTeam).Remove(unit.gameObject);
         UnitManager.instance.getUnitsByTeam(newTeam).Add(unit.gameObject);
         unit.team = newTeam;
         if (unit.GetComponent<MoveAbleObject>() != null) {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TileDelegate:MonoBehaviour
 {
-	private SpriteRenderer _mat;
+	private SpriteRenderer _spriteRenderer;
 	public Color enableColor;
 	public Color disableColor;
 	public Color onColor;
@@ -13,12 +13,12 @@ public class TileDelegate:MonoBehaviour
 
 	private void Awake()
 	{
-		_mat = GetComponentInChildren<SpriteRenderer>();
+		_spriteRenderer = GetComponentInChildren<SpriteRenderer>();
 	}
 
 	public bool enable{
 		set{
-			_mat.color = value?enableColor:disableColor;
+			_spriteRenderer.color = value?enableColor:disableColor;
 		}
 	}
 
@@ -26,7 +26,7 @@ public class TileDelegate:MonoBehaviour
 		set{
 			
 			// The value is ignored; any assignment applies the highlight colour.
-			_mat.color = onColor;
+			_spriteRenderer.color = onColor;
 		}
 	}
 }

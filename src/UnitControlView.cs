@@ -68,9 +68,9 @@ public class UnitControlView : MonoBehaviour
 		_aimLine.enabled = _sellLine.enabled = _upgradeLine.enabled = false;
 		upgradeButton = upgradeBtn.GetComponent<Button> ();
 		center.SetActive (false);
-		upgradeBtn.gameObject.SetActive (false);
-		sellBtn.gameObject.SetActive (false);
-		aimBtn.gameObject.SetActive (false);
+		upgradeBtn.SetActive (false);
+		sellBtn.SetActive (false);
+		aimBtn.SetActive (false);
 		btns = new List<GameObject> (){ sellBtn, aimBtn, upgradeBtn };
 		upgradeBtnPos = upgradeBtn.transform.localPosition;
 		sellBtnPos = sellBtn.transform.localPosition;
@@ -144,9 +144,9 @@ public class UnitControlView : MonoBehaviour
 		// Worked example: cost 100, level 2, full life: 100 + 160 = 260, then x (1x0.7+0.3) x0.8
 		// gives +208. At zero life the factor is 0.24, giving +62.
 		cost = cost + (cost * exp.level * 0.8f);
-		float pp = (unit.life / unit.realTotalLife) * 0.7f + 0.3f;
-		pp = pp * 0.8f;
-		cost = cost * pp;
+		float sellFactor = (unit.life / unit.realTotalLife) * 0.7f + 0.3f;
+		sellFactor = sellFactor * 0.8f;
+		cost = cost * sellFactor;
 		sellBtn.transform.Find ("cost/Text").GetComponent<Text> ().text = addStr + (int)cost;
 	}
 	//地图拖动 interface
@@ -286,11 +286,11 @@ public class UnitControlView : MonoBehaviour
 		}
 		Color c = Color.green;
 		//加偏移量
-		float st = unit.GetComponent<UnitSelect> ().selectIndicatorImage.GetComponent<RectTransform>().sizeDelta.x / 2f;
+		float lineOffset = unit.GetComponent<UnitSelect> ().selectIndicatorImage.GetComponent<RectTransform>().sizeDelta.x / 2f;
 		if (upgradeBtn.activeSelf) 
 		{
 			_upgradeLine.enabled = true;
-			_upgradeLine.SetPosition (0, getLineStartPos(centerPos,upgradeBtn.transform.position,st));
+			_upgradeLine.SetPosition (0, getLineStartPos(centerPos,upgradeBtn.transform.position,lineOffset));
 			_upgradeLine.SetPosition (1, upgradeBtn.transform.position);
 			// Line alpha follows its button's fade, scaled to 65%.
 			c.a = upgradeBtn.GetComponent<CanvasGroup> ().alpha * 0.65f;
@@ -300,7 +300,7 @@ public class UnitControlView : MonoBehaviour
 		if (aimBtn.activeSelf) 
 		{
 			_aimLine.enabled = true;
-			_aimLine.SetPosition (0, getLineStartPos(centerPos,aimBtn.transform.position,st));
+			_aimLine.SetPosition (0, getLineStartPos(centerPos,aimBtn.transform.position,lineOffset));
 			_aimLine.SetPosition (1, aimBtn.transform.position);
 			c.a = aimBtn.GetComponent<CanvasGroup> ().alpha * 0.65f;
 			_aimLine.SetColors (c, c);
@@ -309,7 +309,7 @@ public class UnitControlView : MonoBehaviour
 		if (sellBtn.activeSelf) 
 		{
 			_sellLine.enabled = true;
-			_sellLine.SetPosition (0, getLineStartPos(centerPos,sellBtn.transform.position,st));
+			_sellLine.SetPosition (0, getLineStartPos(centerPos,sellBtn.transform.position,lineOffset));
 			_sellLine.SetPosition (1, sellBtn.transform.position);
 			c.a = sellBtn.GetComponent<CanvasGroup> ().alpha * 0.65f;
 			_sellLine.SetColors (c,c);

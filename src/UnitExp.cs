@@ -155,9 +155,9 @@ public class UnitExp : MonoBehaviour
         {
             // Life is rescaled to keep the same fraction of max health, e.g. 50 life at ratio 1
             // becomes 100 at ratio 2.
-            float oldRatio = owner.life / (owner.lifeRatio / lifeRatio);
+            float scaledLife = owner.life / (owner.lifeRatio / lifeRatio);
             owner.lifeRatio = lifeRatio;
-            owner.life = oldRatio;
+            owner.life = scaledLife;
 
             // The assigned value is ignored; the displayed level always comes from the current
             // exp.
