@@ -130,7 +130,7 @@ public class SkillRender : ARender
 		SoundManager.playSoundNoLimit(SoundManager.instance.skillReady);
 		Sequence s = DOTween.Sequence();
 		s.Append(iconImage.transform.DOScale(new Vector3(1.2f,1.2f,1f),0.3f));
-		s.Append(iconImage.transform.DOScale(new Vector3(1,1,1),0.3f));
+		s.Append(iconImage.transform.DOScale(Vector3.one,0.3f));
 	}
 	public void shake(){
 		iconImage.transform.DOShakePosition(0.5f, 2f, 20, 90f, false);

@@ -4,7 +4,7 @@ public class SupportLaser : ABullet {
 
 	LineRenderer _lineRender;
 	bool _fired = false;
-	Color _c = new Color (1, 1, 1, 1);
+	Color _color = Color.white;
 	float degree = 65;
 	float spd = 200;
 
@@ -13,7 +13,7 @@ public class SupportLaser : ABullet {
 	/// </summary>
 	void OnEnable(){
 		_fired = false;
-		_c.a = 1;
+		_color.a = 1;
 		degree = 45;
 	}
 
@@ -41,9 +41,9 @@ public class SupportLaser : ABullet {
 		}
 
 		float alpha = Mathf.Sin (Mathf.Deg2Rad * degree);
-		_c.a = alpha;
+		_color.a = alpha;
 
-		_lineRender.SetColors (_c, _c);
+		_lineRender.SetColors (_color, _color);
 		_lineRender.SetPosition (0, startPos);
 		_lineRender.SetPosition (1, endPos);
 	}
