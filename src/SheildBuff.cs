@@ -52,7 +52,7 @@ public class SheildBuff:ABuff
         bulletIns.SetActive(true);
         bulletIns.transform.position = transform.position;
         ABullet bulletInstance = bulletIns.GetComponent<ABullet>();
-        // The copy fires from this unit only when the prefab had a fire point.
+        // The copy fires from this unit only when the original had a fire point.
         if (bullet.firePointTrans != null) {
             bulletInstance.firePointTrans = transform;
         }
